@@ -1,0 +1,29 @@
+using BRIDATO.DiaClient.Gestion;
+using BRIDATO.DiaClient.Metier;
+using NordaVex.il2phaDLL;
+using System.Runtime.InteropServices;
+
+namespace NordaVex.iDepot
+{
+    [ClassInterface(ClassInterfaceType.None)]
+    public class BRIDATOTypeiDepot : IACDTypeiDepot
+    {
+        internal BRIDATOEnrType_idepot enr;
+        public BRIDATOTypeiDepot(BRIDATO.DiaClient.Gestion.BRIDATOEnrType_idepot enr)
+        {
+            this.enr = enr;
+        }
+
+        /// <summary>
+        /// The setter parses with int.Parse, so non-numeric text throws FormatException.
+        /// </summary>
+        public string id { get => enr.idId.ToString(); set => enr.idId= int.Parse(value); }
+
+        public string Libelle => enr.sLibelle;
+
+        /// <summary>
+        /// The enum is exposed as its underlying int for COM clients.
+        /// </summary>
+        public int Famille => (int)enr.famille;
+    }
+}
