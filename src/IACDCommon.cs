@@ -1,24 +1,3 @@
-using BRIDATO;
-using NordaVex;
-using NordaVex.APINetEntrprise;
-using NordaVex.AspOne;
-using NordaVex.Avancement;
-using NordaVex.Audit;
-using NordaVex.Compta;
-using NordaVex.Connexion;
-using NordaVex.Entite;
-using NordaVex.Exceptions;
-using NordaVex.GCPlus;
-using NordaVex.Gestion;
-using NordaVex.Paie;
-using NordaVex.Pointage;
-using NordaVex.ServiceProduction;
-using NordaVex.Sociale;
-using NordaVex.Workflow;
-using BRIDATODiaClientGestion;
-using Microsoft.Extensions.DependencyInjection;
-using System.Windows.Forms;
-
 namespace NordaVex {
 	/// <summary>
 	/// Common contract for components that connect to a file. After every method, errors are read

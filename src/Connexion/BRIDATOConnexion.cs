@@ -197,7 +197,7 @@ namespace NordaVex.Connexion
 			{
 				return null;
 			}
-			return new Collaborateur(cnxDia, "", bNomade: true);
+			return new Collaborateur(cnxDia, "", avecSecurite: true);
 		}
 
 		/// <summary>

@@ -134,7 +134,7 @@ namespace NordaVex.Connexion
 
         private void OnMouseDownBarreDeTitre(object sender, MouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Left)
+            if (e.Button == MouseButtons.Left && Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
                 // The button press captured the mouse. Releasing it lets Windows run its own move
                 // loop.
@@ -158,7 +158,7 @@ namespace NordaVex.Connexion
         private void SetRegion()
         {
             // Corners use 20x20 ellipses, a 10-pixel radius, over the full window size.
-            IntPtr ptr = CreateRoundRectRgn(0, 0, Width, Height, 20, 20);
+            IntPtr ptr = Environment.OSVersion.Platform == PlatformID.Win32NT ? CreateRoundRectRgn(0, 0, Width, Height, 20, 20) : IntPtr.Zero;
 
             if (ptr != IntPtr.Zero)
             {
@@ -192,7 +192,7 @@ namespace NordaVex.Connexion
             // (enabled). A 1-pixel frame is also extended into the client area, so DWM draws a
             // frame shadow around the borderless window.
             int WM_NCPAINT = 0x85;
-            if (m.Msg == WM_NCPAINT)
+            if (m.Msg == WM_NCPAINT && Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
                 int val = 2;
                 DwmSetWindowAttribute(Handle, 2, ref val, 4);

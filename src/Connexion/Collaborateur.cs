@@ -1,4 +1,3 @@
-using Interop.NordaVex;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;

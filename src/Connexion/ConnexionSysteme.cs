@@ -1,4 +1,3 @@
-using Interop.NordaVex;
 using System.Runtime.InteropServices;
 
 namespace NordaVex.Connexion

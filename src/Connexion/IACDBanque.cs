@@ -1,14 +1,6 @@
 using System.Runtime.InteropServices;
 using BRIDATO;
-using BRIDATO.PaieMetier.Referentiels;
-using BRIDATO.PaieExpert.Metier;
-using BRIDATO.PaieExpert.Metier.Referentiels;
-using PaieExpert.Referentiels;
-using Bridato;
 using System.Windows.Forms;
-using BRIDATOPaieClientGestion;
-using BRIDATO.PaieMetier;
-using BRIDATODiaClientGestion;
 using BRIDATO.DiaClient.Metier;
 
 namespace NordaVex.Connexion

@@ -1,20 +1,9 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Windows;
-using NordaVex.Metier;
-using Sycomore.Manager.Production;
-using Sycomore.Manager.Parametre;
 using NordaVex.Production;
-using NordaVex.TerminologieDia;
 using System.Security.Policy;
-using NordaVex.Exceptions;
 using NordaVex.Dossier;
-using BRIDATOServiceDIA.Parametres;
-using NordaVex.Parametres;
-using NordaVex.Interfaces;
-using NordaVex.EnumUtilitaire;
-using BRIDATOOutlook;
-using BRIDATOServiceDIAProxy;
 
 namespace NordaVex.Connexion
 {

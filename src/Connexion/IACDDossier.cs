@@ -1,4 +1,3 @@
-using NordaVex.Metier;
 using System;
 using System.Runtime.InteropServices;
 using System.Windows;

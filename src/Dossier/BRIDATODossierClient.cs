@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using BRIDATO.DiaClient.Gestion;
 using BRIDATO.DiaClient.Metier;
-using BRIDATO.Sql;
 using BRIDATO.Util;
 using NordaVex.Connexion;
 

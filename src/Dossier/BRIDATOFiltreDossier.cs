@@ -1,7 +1,4 @@
 using BRIDATO.DiaClient.Gestion;
-using BRIDATO.DiaClient.Objet.FiltreObjet;
-using BRIDATO.DiaClient.Objet.FiltreObjet.EnumFiltreObjet;
-using Newtonsoft.Json;
 using System;
 
 namespace NordaVex.Dossier

@@ -1,4 +1,3 @@
-using BRIDATOBaseInscription;
 using NordaVex.Connexion;
 using System;
 using System.Runtime.InteropServices;

@@ -1,8 +1,6 @@
 using System;
-using BRIDATO.BaseSystem;
 using System.Runtime.InteropServices;
 using System.Windows;
-using BRIDATO.BaseSystem.DataAcces;
 using System.Windows.Forms;
 
 namespace NordaVex.Production

@@ -1,5 +1,3 @@
-using BRIDATO.DiaClient.Metier.Qonto;
-using BRIDATO.DiaClient.Metier.Qonto.Modeles.API.Business.Transactions;
 using BRIDATO.Outlook;
 using System;
 using System.Collections.Generic;
@@ -9,7 +7,6 @@ using System.Runtime.InteropServices;
 using BRIDATO.Util;
 using NordaVex.Utils;
 using BRIDATO.Secu;
-using BRIDATO.Util.Entites;
 
 namespace NordaVex.Utils
 {
