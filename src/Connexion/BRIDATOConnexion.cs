@@ -110,8 +110,17 @@ namespace NordaVex.Connexion
 					return false;
 				}
 				metier = new BRIDATOMetierCollab(cnxDia);
-				// Clearing the cached list makes the next lookup reload it for the new user.
+				// Clearing the cached lists makes the next lookup reload them for the new user.
 				dossiers = null;
+				bFull = false;
+				bMaintenance = false;
+				_dossierJFE = null;
+				_cabinetsAutorises = null;
+				_dossiersAVAC = null;
+				_dossiersFiltre = null;
+				_dossiersListeDia = null;
+				_activites = null;
+				terminologie = null;
 				return true;
 			}
 			return false;
@@ -398,6 +407,7 @@ namespace NordaVex.Connexion
 			// The cached result is cleared first, so an early return leaves nothing from an
 			// earlier call to read by index.
 			_dossiersAutorisesProduction = null;
+			List<BRIDATOEnrAdresse> dossiers = null;
 			if (!isConnecte())
 			{
 				return null;
@@ -478,8 +488,7 @@ namespace NordaVex.Connexion
 						dossiers = new List<BRIDATOEnrAdresse>(dossiersBRIDATOSys);
 						break;
 					}
-				// Other product codes return null with a message; dossiers keeps its earlier
-				// content.
+				// Other product codes return null with a message.
 				default:
 					_errmsg = "Aucun produit ne correspond au code produit definit en parametre";
 					return null;
@@ -684,8 +693,7 @@ namespace NordaVex.Connexion
 					return null;
 			}
 			BRIDATOMetierDossier metier = new BRIDATOMetierDossier(cnxDia);
-			// This replaces the shared dossiers list with the filtered result.
-			dossiers = new List<BRIDATOEnrAdresse>(metier.getDossiers(filtres));
+			List<BRIDATOEnrAdresse> dossiers = new List<BRIDATOEnrAdresse>(metier.getDossiers(filtres));
 			if (dossiers.Count() > 1)
 			{
 				errmsg = "Le code dossier de production " + codeDossierProduction + " est présent sur plusieurs dossiers DiaClient.";
@@ -762,6 +770,7 @@ namespace NordaVex.Connexion
 		public Dossier[] getPortefeuilleProduction(CodeProduit codeproduit, string codesociete = "")
 		{
 			ecritLog("BRIDATOConnexion : getPortefeuilleProduction : codeproduit " + codeproduit);
+			List<BRIDATOEnrAdresse> dossiers = null;
 			try
 			{
 				if (!isConnecte())
@@ -812,6 +821,7 @@ namespace NordaVex.Connexion
 		public Dossier[] RecupererPortefeuilleProduction(CodeProduit codeproduit, string codesociete = "")
 		{
 			ecritLog("BRIDATOConnexion : RecupererPortefeuilleProduction : codeproduit " + codeproduit);
+			List<BRIDATOEnrAdresse> dossiers = null;
 			try
 			{
 				if (!isConnecte())
@@ -844,8 +854,7 @@ namespace NordaVex.Connexion
 						}
 						dossiers = new List<BRIDATOEnrAdresse>(metier.RecupererPortefeuilleBRIDATOPaie(cnxDia.collabEnCours, filtres).ToList());
 						break;
-					// For other product codes dossiers is not reassigned, so the previous list is
-					// converted and returned along with the message.
+					// For other product codes there is no list: null is returned with the message.
 					default:
 						_errmsg = "Aucun produit ne correspond au code produit définit en paramètre";
 						break;
@@ -894,7 +903,7 @@ namespace NordaVex.Connexion
 
 		public int getNbDossierJFE()
 		{
-			return getDossiersJFE().Length;
+			return getDossiersJFE()?.Length ?? 0;
 		}
 
 		public Dossier getDossierJFE(int position)
@@ -983,8 +992,6 @@ namespace NordaVex.Connexion
 		{
 			ecritLog("BRIDATOConnexion : getDossiers");
 			razError();
-			// Other methods overwrite dossiers with filtered lists without resetting bFull, so
-			// after such a call this list holds the last filtered result, not the full one.
 			if (!bFull)
 			{
 				BRIDATOMetierDossier metier = new BRIDATOMetierDossier(cnxDia);
@@ -1813,7 +1820,7 @@ namespace NordaVex.Connexion
 				{
 					sCode = codeCollab
 				};
-				dossiers = new List<BRIDATOEnrAdresse>(metier.RecupererPortefeuille(niveauCollab, collab, filtres).ToList());
+				List<BRIDATOEnrAdresse> dossiers = new List<BRIDATOEnrAdresse>(metier.RecupererPortefeuille(niveauCollab, collab, filtres).ToList());
 				if (dossiers == null || dossiers.Count == 0)
 				{
 					return null;
@@ -1934,11 +1941,12 @@ namespace NordaVex.Connexion
 		}
 
 		/// <summary>
-		/// The first list built is cached, and later calls return it whatever filter they pass.
+		/// Each call builds the list of its filter and keeps it for GetDossierFiltre.
 		/// </summary>
 		public Dossier[] GetDossiersFiltre(BRIDATOFiltreDossier filtres)
 		{
 			ecritLog("BRIDATOConnexion : GetDossiersFiltre ");
+			_dossiersFiltre = null;
 			if (_dossiersFiltre == null)
 			{
 				try
@@ -1962,7 +1970,7 @@ namespace NordaVex.Connexion
 						};
 						// An address id of 0 means no id filter.
 						filtreDossier.AdrId = ((filtres.adrId != 0L) ? new long?(filtres.adrId) : ((long?)null));
-						dossiers = metier.getDossiers(filtreDossier).ToList();
+						List<BRIDATOEnrAdresse> dossiers = metier.getDossiers(filtreDossier).ToList();
 						if (dossiers == null || !dossiers.Any())
 						{
 							return null;
@@ -1998,12 +2006,12 @@ namespace NordaVex.Connexion
 		}
 
 		/// <summary>
-		/// The list is cached on first success, so later calls return it whatever list id they
-		/// pass; id 0 returns null.
+		/// Each call builds the list of its id and keeps it for GetDossierListeDia; id 0 returns null.
 		/// </summary>
 		public Dossier[] GetDossiersListeDia(int idListe)
 		{
 			ecritLog("BRIDATOConnexion : GetDossiersListeDia ");
+			_dossiersListeDia = null;
 			if (_dossiersListeDia == null)
 			{
 				try
@@ -2015,7 +2023,7 @@ namespace NordaVex.Connexion
 					if (idListe != 0)
 					{
 						BRIDATOMetierDossier metier = new BRIDATOMetierDossier(cnxDia);
-						dossiers = metier.RecupererDossiersDepuisListe(idListe).ToList();
+						List<BRIDATOEnrAdresse> dossiers = metier.RecupererDossiersDepuisListe(idListe).ToList();
 						if (dossiers == null || !dossiers.Any())
 						{
 							return null;

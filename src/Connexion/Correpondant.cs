@@ -222,7 +222,7 @@ namespace NordaVex.Connexion
 
         public decimal chiffre2
         {
-            get { return _correpondant.rChiffre1; }
+            get { return _correpondant.rChiffre2; }
         }
 
         public string texte1
@@ -242,7 +242,7 @@ namespace NordaVex.Connexion
 
         public string texte4
         {
-            get { return _correpondant.sTexte3; }
+            get { return _correpondant.sTexte4; }
         }
 
         public string liste1

@@ -33,7 +33,7 @@ namespace NordaVex.Connexion
             comboServeur.Items.AddRange(RecupererListeServeurs(_fichierIni, ref serveur).ToArray());
             comboServeur.Text = !string.IsNullOrWhiteSpace(serveur) ? serveur : comboServeur.Items.Cast<string>().FirstOrDefault();
             comboBase.Text = !string.IsNullOrWhiteSpace(psBase) ? psBase : info?.database ?? "";
-            textBoxLogin.Text = (!string.IsNullOrWhiteSpace(psUser) ? psUser : info?.user ?? "").ToUpper();
+            textBoxLogin.Text = !string.IsNullOrWhiteSpace(psUser) ? psUser : info?.user ?? "";
         }
 
         private void InitializeComponent()

@@ -64,11 +64,10 @@ namespace NordaVex.Dossier
                     return false;
                 }
                 BRIDATOMetierDossier metierDossier = new BRIDATOMetierDossier(cnxDia);
-                // A wrapper whose record is null means no file matched its code, so the code is
-                // included in the message.
+                // A wrapper whose record is null means no file matched the code it was asked for.
                 if (dossier.dossier == null)
                 {
-                    _errmsg = "Aucun dossier ne correspond au code " + dossier.code;
+                    _errmsg = "Aucun dossier ne correspond au code demandé";
                     return false;
                 }
                 metierDossier.sauvegardeDossier(dossier.dossier);

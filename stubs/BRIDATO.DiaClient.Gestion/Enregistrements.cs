@@ -286,7 +286,7 @@ namespace BRIDATO.DiaClient.Gestion
         public long idAdr { get; set; }
         public BRIDATOEnrCorresp oCorrespID { get; set; }
         public BRIDATOEnrAdresse oAdresseID { get; set; }
-        public decimal rMNbpart { get; set; }
+        public double rMNbpart { get; set; }
     }
 
     public partial class BRIDATOEnrEnvironnement

@@ -257,7 +257,7 @@ CREATE TABLE `relation` (
   idAdr BIGINT,
   oCorrespID BIGINT,
   oAdresseID BIGINT,
-  rMNbpart DECIMAL(18,4)
+  rMNbpart DOUBLE
 );
 CREATE TABLE `environnement` (
   sCode VARCHAR(50) PRIMARY KEY,

@@ -39,9 +39,40 @@ namespace NordaVex.Tests
         public long Dossier(string code, string nom, string societe = "CAB1", string siret = null)
         {
             Exec("INSERT IGNORE INTO societe (sCode, sNom) VALUES (@p0, @p0)", societe);
+            Exec("INSERT IGNORE INTO autorisation (sColCode, sSocCode) VALUES (@p0, @p1)", Utilisateur.ToUpper(), societe);
             Exec("INSERT INTO adresse (sCode, sNom, oSociete, sSiret) VALUES (@p0, @p1, @p2, @p3)", code, nom, societe, siret);
             return Convert.ToInt64(Valeur("SELECT idId FROM adresse WHERE sCode=@p0", code));
         }
+
+        /// <summary>Shows <paramref name="dialogue"/> modally and lets <paramref name="pilote"/> drive the open form of type <typeparamref name="TForm"/>.</summary>
+        public static void Piloter<TForm>(Action dialogue, Action<TForm> pilote) where TForm : System.Windows.Forms.Form
+        {
+            var minuteur = new System.Windows.Forms.Timer { Interval = 200 };
+            var debut = DateTime.Now;
+            bool pilote_ = false, bloque = false;
+            minuteur.Tick += (s, e) =>
+            {
+                if (DateTime.Now - debut > TimeSpan.FromSeconds(30))
+                {
+                    // Watchdog: a dialog (or a message box) still open fails the test instead of hanging it.
+                    minuteur.Stop();
+                    bloque = true;
+                    foreach (var ouvert in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList()) ouvert.Close();
+                    return;
+                }
+                TForm f = System.Windows.Forms.Application.OpenForms.OfType<TForm>().FirstOrDefault();
+                if (pilote_ || f == null || !f.Visible) return;
+                pilote_ = true;
+                pilote(f);
+            };
+            minuteur.Start();
+            dialogue();
+            minuteur.Dispose();
+            if (bloque) throw new TimeoutException("Le dialogue " + typeof(TForm).Name + " est resté ouvert");
+        }
+
+        public static T Champ<T>(System.Windows.Forms.Control parent, string nom) where T : System.Windows.Forms.Control =>
+            (T)parent.Controls.Find(nom, true).Single();
 
         public void Dispose()
         {
