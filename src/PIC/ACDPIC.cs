@@ -91,11 +91,11 @@ namespace NordaVex.PIC
             try
             {
                 var metier = new BRIDATO.DiaClient.Metier.BRIDATOMetierDossier(cnxDia);
-                // The dossier is stored on the shared connection. The return value reflects
-                // isConnecte() after the change.
+                // The dossier is stored on the shared connection; an unknown code leaves no
+                // current dossier and returns false.
                 cnxDia.adresseEnCours = metier.getDossier(codeAdresse, false);
 
-                return isConnecte();
+                return isConnecte() && cnxDia.adresseEnCours != null;
             }
             catch (Exception e)
             {

@@ -9,7 +9,6 @@ using BRIDATO.DiaClient.Metier;
 using Telerik.WinControls.UI;
 using System.Globalization;
 using BRIDATO.DiaClient.Metier.Qonto.Enums.API.Business.Transactions;
-using BRIDATO.DiaClient.Metier.Qonto.Modeles.API.Business.Transactions.Attachments;
 using NordaVex;
 
 namespace NordaVex.Qonto
@@ -49,6 +48,9 @@ namespace NordaVex.Qonto
             {
                 BRIDATOMetierQontoBusiness metierQontoBusiness = new BRIDATOMetierQontoBusiness(cnxDia);
 
+                Dictionary<string, List<BRIDATO.DiaClient.Metier.Qonto.Modeles.API.Business.Transactions.Transaction>> liste = new Dictionary<string, List<BRIDATO.DiaClient.Metier.Qonto.Modeles.API.Business.Transactions.Transaction>>();
+                try
+                {
                 TransactionRequete transactionRequete = new TransactionRequete
                 {
                     // Date au format dd/MM/yyyy
@@ -57,9 +59,6 @@ namespace NordaVex.Qonto
                     Tri = BRIDATOEnumTransactionRequeteTri.Asc
                 };
 
-                Dictionary<string, List<BRIDATO.DiaClient.Metier.Qonto.Modeles.API.Business.Transactions.Transaction>> liste = new Dictionary<string, List<BRIDATO.DiaClient.Metier.Qonto.Modeles.API.Business.Transactions.Transaction>>();
-                try
-                {
                     // Task.Run moves the await off the caller's synchronization context, so
                     // blocking on GetResult does not deadlock waiting for that context.
                     liste = Task.Run(async () => await metierQontoBusiness.RecupererListeTransactionsSociete(cnxDia.adresseEnCours.idId, transactionRequete, 9999)).GetAwaiter().GetResult();
@@ -85,6 +84,8 @@ namespace NordaVex.Qonto
             {
                 BRIDATOMetierQontoBusiness metierQontoBusiness = new BRIDATOMetierQontoBusiness(cnxDia);
 
+                try
+                {
                 TransactionRequete transactionRequete = new TransactionRequete
                 {
                     // Date au format dd/MM/yyyy
@@ -92,8 +93,6 @@ namespace NordaVex.Qonto
                     RegleeAvant = ((DateTime.ParseExact(dateFin, "dd/MM/yyyy", CultureInfo.InvariantCulture)).AddHours(23).AddMinutes(59).AddSeconds(59)),
                 };
 
-                try
-                {
                     // Result wraps failures in an AggregateException, so ex.Message below is the
                     // wrapper's message, not the inner error's.
                     return Task.Run(async () => await metierQontoBusiness.PossedeTransactionsSociete(cnxDia.adresseEnCours.idId, transactionRequete)).Result;
@@ -120,10 +119,10 @@ namespace NordaVex.Qonto
             try
             {
                 BRIDATOMetierDossier metierDossier = new BRIDATOMetierDossier(cnxDia);
-                // The current dossier is replaced before the check. The return value reflects the
-                // connection state after that change.
+                // The current dossier is replaced before the check; an unknown code leaves no
+                // current dossier and returns false.
                 cnxDia.adresseEnCours = metierDossier.getDossier(codeAdresse, false);
-                return isConnecte();
+                return isConnecte() && cnxDia.adresseEnCours != null;
             }
             catch (Exception ex)
             {

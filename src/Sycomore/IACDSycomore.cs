@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using BRIDATO.Sycomore;
 using System.Text.Json;
-using BRIDATO.BaseSystem.Http;
 
 namespace NordaVex.Sycomore
 {

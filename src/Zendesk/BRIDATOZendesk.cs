@@ -1,8 +1,6 @@
 using System;
 using BRIDATO.DiaClient.Metier.Zendesk;
-using BRIDATO.Util.BRIDATOZendesk;
 using BRIDATO.DiaClient.Metier.Zendesk.Enum;
-using BRIDATO.DiaClient.Metier.Tiers;
 using BRIDATO.DiaClient.Metier;
 using NordaVex.Utils;
 

@@ -45,7 +45,7 @@ namespace BRIDATO.DiaClient.Gestion
         public int iType { get; set; }
     }
 
-    public class BRIDATODossierFiltre
+    public partial class BRIDATODossierFiltre
     {
         public string CabCompta { get; set; }
         public string CabPaie { get; set; }

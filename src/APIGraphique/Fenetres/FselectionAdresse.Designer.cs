@@ -93,6 +93,7 @@ namespace NordaVex.APIGraphique.Fenetres
             this.CodeDossier.Size = new System.Drawing.Size(232, 24);
             this.CodeDossier.TabIndex = 33;
             this.CodeDossier.ThemeName = "FluentGrey";
+            this.CodeDossier.KeyDown += new System.Windows.Forms.KeyEventHandler(this.CodeDossier_KeyDown);
             // 
             // Genre
             // 
@@ -102,6 +103,7 @@ namespace NordaVex.APIGraphique.Fenetres
             this.Genre.TabIndex = 34;
             this.Genre.ThemeName = "FluentGrey";
             this.Genre.SelectedValueChanged += new System.EventHandler(this.button3_Click);
+            this.Genre.SelectedIndexChanged += new System.EventHandler(this.Genre_SelectedIndexChanged);
             // 
             // Cabinet
             // 
@@ -111,6 +113,7 @@ namespace NordaVex.APIGraphique.Fenetres
             this.Cabinet.TabIndex = 35;
             this.Cabinet.ThemeName = "FluentGrey";
             this.Cabinet.SelectedValueChanged += new System.EventHandler(this.button3_Click);
+            this.Cabinet.SelectedIndexChanged += new System.EventHandler(this.Cabinet_SelectedIndexChanged);
             // 
             // Etat
             // 
@@ -120,6 +123,7 @@ namespace NordaVex.APIGraphique.Fenetres
             this.Etat.TabIndex = 36;
             this.Etat.ThemeName = "FluentGrey";
             this.Etat.SelectedValueChanged += new System.EventHandler(this.button3_Click);
+            this.Etat.SelectedIndexChanged += new System.EventHandler(this.Etat_SelectedIndexChanged);
             // 
             // dataGridView1
             // 
@@ -171,6 +175,7 @@ namespace NordaVex.APIGraphique.Fenetres
             this.dataGridView1.Size = new System.Drawing.Size(473, 422);
             this.dataGridView1.TabIndex = 37;
             this.dataGridView1.ThemeName = "FluentGrey";
+            this.dataGridView1.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView1_CellDoubleClick);
             // 
             // radButton2
             // 

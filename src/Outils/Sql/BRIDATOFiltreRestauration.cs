@@ -1,10 +1,8 @@
 using System.Runtime.InteropServices;
 using BRIDATO.Util;
-using BRIDATO.Metier;
 using System.Resources;
 using System.IO;
 using BRIDATO.SQL;
-using BRIDATO.SQL.Interface;
 
 namespace NordaVex.Outils.Sql
 {
@@ -43,6 +41,6 @@ namespace NordaVex.Outils.Sql
         /// </summary>
         /// <value>Le chemin du fichier de restauration</value>
         /// <returns>Le chemin du fichier de restauration</returns>
-        public string fichier { get => filtreRestauration.fichier.FullName; set => filtreRestauration.fichier = new FileInfo(value); }
+        public string fichier { get => filtreRestauration.fichier?.FullName; set => filtreRestauration.fichier = new FileInfo(value); }
     }
 }

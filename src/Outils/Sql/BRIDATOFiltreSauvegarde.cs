@@ -24,7 +24,7 @@ namespace NordaVex.Outils.Sql
         {
             get
             {
-                return this.filtreSauvegarde.nomBase.ToString();
+                return this.filtreSauvegarde.nomBase?.ToString();
             }
             set
             {
@@ -35,9 +35,9 @@ namespace NordaVex.Outils.Sql
         {
             get
             {
-                // Throws if repertoire was never set. The setter accepts any path, and existence
+                // Null if repertoire was never set. The setter accepts any path, and existence
                 // is checked later by Sauvegarde.
-                return this.filtreSauvegarde.repertoire.FullName.ToString();
+                return this.filtreSauvegarde.repertoire?.FullName.ToString();
             }
             set
             {

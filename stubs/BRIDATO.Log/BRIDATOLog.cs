@@ -1,0 +1,17 @@
+// Replacement for the vendor's log event (BRIDATO.Log): the vendor's classes raise callbackLog; the
+// components subscribe to it.
+using System;
+
+namespace BRIDATO.Log
+{
+    public enum BRIDATOEnumLogMetier { OutilsSql }
+
+    public enum BRIDATOEnumLogClasse { LOG_ERREUR }
+
+    public static partial class BRIDATOLog
+    {
+        public static event Action<BRIDATOEnumLogMetier, BRIDATOEnumLogClasse, string> callbackLog;
+
+        public static void Ecrire(BRIDATOEnumLogMetier metier, BRIDATOEnumLogClasse classe, string message) => callbackLog?.Invoke(metier, classe, message);
+    }
+}
