@@ -406,11 +406,9 @@ namespace NordaVex.Avancement
                 filtreDiaclient.iAdrId = oadresse.idId;
                 filtreDiaclient.idInfent = filtre.idInfent;
                 filtreDiaclient.Destinataire = filtre.Destinataire;
-                // -1 in the COM filter means "no criterion", but the cast to a nullable enum
-                // produces a non-null value of -1, so the meaning of -1 is decided by the business
-                // layer.
-                filtreDiaclient.TypeSuivi = (BRIDATOEnumAvcTypeSuivi?)filtre.TypeSuivi;
-                filtreDiaclient.EtatSuivi = (BRIDATOEnumAvcEtatSuivi?)filtre.EtatSuivi;
+                // -1 in the COM filter means "no criterion".
+                filtreDiaclient.TypeSuivi = filtre.TypeSuivi == -1 ? null : (BRIDATOEnumAvcTypeSuivi?)filtre.TypeSuivi;
+                filtreDiaclient.EtatSuivi = filtre.EtatSuivi == -1 ? null : (BRIDATOEnumAvcEtatSuivi?)filtre.EtatSuivi;
 
                 metier.supprimeDestinataire(filtreDiaclient);
             }

@@ -106,7 +106,7 @@ namespace NordaVex.EspaceClient
                     return false;
                 }
                 // If no heading was ever added, the list passed on is still null.
-                BRIDATOMetierInfosClients infoPgMetier = new BRIDATOMetierInfosClients(cnxDia, "https://www.portail-client.example/");
+                BRIDATOMetierInfosClients infoPgMetier = new BRIDATOMetierInfosClients(cnxDia, Environment.GetEnvironmentVariable("NORDAVEX_ESPACECLIENT_URL") ?? "https://www.portail-client.example/");
                 infoPgMetier.MajInfoEspaceClient(programme, valTypeBase, _listeRubriques);
                 return true;
             }

@@ -1,4 +1,3 @@
-using BRIDATO.Comptable;
 using BRIDATO.DiaClient.Gestion;
 using BRIDATO.DiaClient.Metier;
 using NordaVex.Connexion;
@@ -93,7 +92,7 @@ namespace NordaVex.JeFacture
         /// <param name="psServeur"></param>
         /// <param name="psBase"></param>
         /// <returns></returns>
-        public bool Connect(string psUser, string psPass, string psServeur, string psBase)
+        public override bool Connect(string psUser, string psPass, string psServeur, string psBase)
         {
             if (base.Connect(psUser, psPass, psServeur, psBase))
             {
@@ -120,7 +119,7 @@ namespace NordaVex.JeFacture
         /// <param name="psServeur"></param>
         /// <param name="psBase"></param>
         /// <returns></returns>
-        public bool ConnectService(string psUserBridatoSys, string psPassBridatoSys, string psServeur, string psBase)
+        public override bool ConnectService(string psUserBridatoSys, string psPassBridatoSys, string psServeur, string psBase)
         {
             if (base.ConnectService(psUserBridatoSys, psPassBridatoSys, psServeur, psBase))
             {

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using BRIDATO.Util;
 using NordaVex.Connexion;
 using BRIDATO.DiaClient.Metier;
-using NordaVex.il2phaDLL;
 using System.Collections.Generic;
 using BRIDATO.DiaClient.Gestion;
 
@@ -210,6 +209,7 @@ namespace NordaVex.iSuite
                 if(cnxDia.adresseEnCours==null)
                 {
                     errmsg = "un dossier en cours est obligatoire pour effectuer cette action";
+                    return "";
                 }
 
                 // The web user is looked up by email alone.

@@ -1,11 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using BRIDATO.BaseSystem;
-using BRIDATO.BaseSystem.DataAcces;
-using BRIDATO.BaseSystem.Metier;
-using BRIDATO.BaseSystem.Adresses;
-using BRIDATO.BaseSystem.FTPClient;
 
 namespace NordaVex.iSuite
 {
