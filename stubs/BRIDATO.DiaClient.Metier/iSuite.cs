@@ -26,11 +26,6 @@ namespace BRIDATO.DiaClient.Gestion
 
 namespace BRIDATO.DiaClient.Metier
 {
-    public partial class BRIDATOMetierDossier
-    {
-        public BRIDATOEnrAdresse getDossier(string code) => getDossier(code, false);
-    }
-
     public partial class BRIDATOMetieriSuiteExpert
     {
         private readonly BRIDATOBddDiaClientCnx cnx;
