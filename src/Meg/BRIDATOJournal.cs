@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Runtime.InteropServices;
-using BRIDATO.DiaClient.Metier.BRIDATOMetierMeg;
 namespace NordaVex.Meg
 {
     /// <summary>

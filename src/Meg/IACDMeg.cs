@@ -1,10 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using NordaVex.Connexion;
-using BRIDATOOutlook;
 using System.Windows;
-using BRIDATOBaseSystemeMeg;
-using BRIDATOBaseSystemeMail;
 using System.Windows.Forms;
 
 namespace NordaVex.Meg

@@ -270,8 +270,8 @@ namespace NordaVex.Meg {
                     errmsg = "La date de fin " + dateHeureFin + " n'est pas valide.";
                     return 2;
                 }
-                DateTime dDateHeureDebut = BRIDATODate.DateChaineVersDateTime(dateHeureDebut, BRIDATODate.Format.DATEHEURE_US);
-                DateTime dDateHeureFin = BRIDATODate.DateChaineVersDateTime(dateHeureFin, BRIDATODate.Format.DATEHEURE_US);
+                DateTime dDateHeureDebut = BRIDATODate.DateChaineVersDateTime(dateHeureDebut, BRIDATODate.Format.DATEHEURE_COMPACT);
+                DateTime dDateHeureFin = BRIDATODate.DateChaineVersDateTime(dateHeureFin, BRIDATODate.Format.DATEHEURE_COMPACT);
 
                 // The session wait_timeout is raised to 6000 for the export request and put back
                 // afterwards; if getExports throws, the old value is not restored.
