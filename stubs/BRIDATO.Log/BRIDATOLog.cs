@@ -1,12 +1,12 @@
 // Replacement for the vendor's log event (BRIDATO.Log): the vendor's classes raise callbackLog; the
-// components subscribe to it.
+// components subscribe to it and keep the messages of their own business area and class.
 using System;
 
 namespace BRIDATO.Log
 {
-    public enum BRIDATOEnumLogMetier { OutilsSql }
+    public enum BRIDATOEnumLogMetier { OutilsSql, EMetierMEG }
 
-    public enum BRIDATOEnumLogClasse { LOG_ERREUR }
+    public enum BRIDATOEnumLogClasse { LOG_ERREUR, EClasseMeg }
 
     public static partial class BRIDATOLog
     {
