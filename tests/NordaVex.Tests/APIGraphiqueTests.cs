@@ -22,10 +22,11 @@ namespace NordaVex.Tests
             db.Dossier("D2", "Beta", "CAB2");
             db.Dossier("D3", "Alpha sortie", "CAB1");
             db.Dossier("D4", "Cachée", "CAB3");
+            db.Exec("DELETE FROM autorisation WHERE sSocCode='CAB3'");
             db.Exec("UPDATE adresse SET oGenre='G1', sVille='Lyon' WHERE sCode IN ('D1','D3')");
             db.Exec("UPDATE adresse SET oGenre='G2' WHERE sCode='D2'");
             db.Exec("UPDATE adresse SET dDateSortie='20250101' WHERE sCode='D3'");
-            db.Exec("INSERT INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1'), (@p0, 'CAB2')", collab);
+            db.Exec("INSERT IGNORE INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1'), (@p0, 'CAB2')", collab);
             db.Exec("INSERT INTO corresp (idId, sNom, sPrenom) VALUES (1, 'Martin', 'Anne')");
             db.Exec("INSERT INTO adresse_corresp (idAdr, idCorresp, iType) SELECT idId, 1, 4 FROM adresse WHERE sCode='D1'");
             cnx.Connect(BaseDeTest.Utilisateur, BaseDeTest.MotDePasse, BaseDeTest.Serveur, db.Nom);

@@ -13,7 +13,7 @@ namespace NordaVex.Tests
         public AvancementTests()
         {
             adr = db.Dossier("D1", "Dossier 1");
-            db.Exec("INSERT INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1')", BaseDeTest.Utilisateur.ToUpper());
+            db.Exec("INSERT IGNORE INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1')", BaseDeTest.Utilisateur.ToUpper());
             Assert.True(avc.Connect(BaseDeTest.Utilisateur, BaseDeTest.MotDePasse, BaseDeTest.Serveur, db.Nom), avc.errmsg);
             Assert.True(avc.SetCodeDossier("D1"), avc.errmsg);
         }
@@ -108,7 +108,7 @@ namespace NordaVex.Tests
             Assert.False(avc.SupprimerValeur(Valeur("202401")));
             Assert.Equal(1, avc.SupprimerCode(new AvancementCode { CodeProd = "tva" }));
             Assert.Equal(1L, db.Valeur("SELECT COUNT(*) FROM avcproduction"));
-            Assert.Equal(0, avc.SupprimerValeurs(new BRIDATOAvancementFiltre()));
+            Assert.Equal(0, avc.SupprimerValeurs(new BRIDATOAvancementFiltre { Debut = "20000101", Fin = "20991231" }));
             Assert.Equal(0, avc.SupprimerCodeFamille(new AvancementCodeFamille { Code = "fam" }));
             Assert.Equal(0L, db.Valeur("SELECT (SELECT COUNT(*) FROM avcproduction) + (SELECT COUNT(*) FROM avcproductionfamille)"));
         }

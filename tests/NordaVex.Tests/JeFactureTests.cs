@@ -16,7 +16,7 @@ namespace NordaVex.Tests
         public JeFactureTests()
         {
             adr = db.Dossier("JF1", "Dossier jeFacture");
-            db.Exec("INSERT INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1')", BaseDeTest.Utilisateur.ToUpper());
+            db.Exec("INSERT IGNORE INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1')", BaseDeTest.Utilisateur.ToUpper());
         }
 
         public void Dispose()

@@ -22,7 +22,7 @@ namespace NordaVex.Tests
         {
             adrId = db.Dossier("D1", "Dossier un");
             db.Exec("UPDATE collab SET oSociete='CAB1'");
-            db.Exec("INSERT INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1')", BaseDeTest.Utilisateur.ToUpper());
+            db.Exec("INSERT IGNORE INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1')", BaseDeTest.Utilisateur.ToUpper());
             db.Exec("INSERT INTO meg_societe (sSocCode) VALUES ('CAB1')");
             db.Exec("INSERT INTO meg_dossier (idAdr) VALUES (@p0)", adrId);
             db.Exec("INSERT INTO meg_compte (idAdr, sCompte, sLibelle) VALUES (@p0, '601000', 'Achats de fournitures')", adrId);

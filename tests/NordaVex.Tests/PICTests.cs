@@ -13,7 +13,7 @@ namespace NordaVex.Tests
         public PICTests()
         {
             idD1 = db.Dossier("D1", "Dossier 1");
-            db.Exec("INSERT INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1')", BaseDeTest.Utilisateur.ToUpper());
+            db.Exec("INSERT IGNORE INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1')", BaseDeTest.Utilisateur.ToUpper());
         }
 
         public void Dispose()

@@ -15,7 +15,7 @@ namespace NordaVex.Tests
         {
             long d1 = db.Dossier("D1", "Dossier 1");
             db.Dossier("D2", "Sans jeton");
-            db.Exec("INSERT INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1')", BaseDeTest.Utilisateur.ToUpper());
+            db.Exec("INSERT IGNORE INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1')", BaseDeTest.Utilisateur.ToUpper());
             db.Exec("INSERT INTO qonto_jeton (idAdr, sJeton) VALUES (@p0, 'jeton')", d1);
             db.Exec("INSERT INTO qonto_transaction (idAdr, sCompte, sId, sLibelle, rMontant, dhReglement) VALUES "
                 + "(@p0,'FR76A','t1','Loyer',-800,'2026-03-01 09:00'),(@p0,'FR76A','t2','Vente',1200.5,'2026-03-31 18:00'),"

@@ -14,7 +14,7 @@ namespace NordaVex.Tests
         public iSuiteTests()
         {
             adr = db.Dossier("IS1", "Dossier iSuite");
-            db.Exec("INSERT INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1')", BaseDeTest.Utilisateur.ToUpper());
+            db.Exec("INSERT IGNORE INTO autorisation (sColCode, sSocCode) VALUES (@p0, 'CAB1')", BaseDeTest.Utilisateur.ToUpper());
             db.Exec("INSERT INTO parametre_web (sSection, sCle, sValeur) VALUES ('URL', 'ISUITEEXPERT', @p0)", Url);
             db.Exec("INSERT INTO collab (sCode, sNom, iModecnxweb) VALUES ('C1', 'Collab', 0), ('C2', 'Interdit', 1)");
             db.Exec("INSERT INTO webuser_isuite (sEmail, sNom) VALUES ('client@exemple.fr', 'Client')");
