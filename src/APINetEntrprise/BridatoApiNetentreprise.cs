@@ -28,23 +28,32 @@ namespace NordaVex.APINetEntrprise
 
         #region declaration Url
 
-        const String UrlConnectRGTest          = "https://test-services.net-entreprises.fr/authentifier/1.0/";
-        const String UrlConnectMSATest         = "https://test-services.net-entreprises.fr/authentifier/1.0/";
-        const String UrlConnectRG              = "https://services.net-entreprises.fr/authentifier/1.0/";
-        const String UrlConnectMSA             = "https://services.net-entreprises.fr/authentifier/1.0/";
+        static String UrlConnectRGTest          => Reglage(nameof(UrlConnectRGTest), "https://test-services.net-entreprises.fr/authentifier/1.0/");
+        static String UrlConnectMSATest         => Reglage(nameof(UrlConnectMSATest), "https://test-services.net-entreprises.fr/authentifier/1.0/");
+        static String UrlConnectRG              => Reglage(nameof(UrlConnectRG), "https://services.net-entreprises.fr/authentifier/1.0/");
+        static String UrlConnectMSA             => Reglage(nameof(UrlConnectMSA), "https://services.net-entreprises.fr/authentifier/1.0/");
 
-        const String UrlRechercheRGTest        = "https://consultation-edit.dsnrg.net-entreprises.fr/";
-        const String UrlRechercheMSATest       = "https://consultation-formation.dsnra.net-entreprises.fr/";
-        const String UrlRechercheRG            = "https://consultation.dsnrg.net-entreprises.fr/";
-        const String UrlRechercheMSA           = "https://consultation.dsnra.net-entreprises.fr/";
+        static String UrlRechercheRGTest        => Reglage(nameof(UrlRechercheRGTest), "https://consultation-edit.dsnrg.net-entreprises.fr/");
+        static String UrlRechercheMSATest       => Reglage(nameof(UrlRechercheMSATest), "https://consultation-formation.dsnra.net-entreprises.fr/");
+        static String UrlRechercheRG            => Reglage(nameof(UrlRechercheRG), "https://consultation.dsnrg.net-entreprises.fr/");
+        static String UrlRechercheMSA           => Reglage(nameof(UrlRechercheMSA), "https://consultation.dsnra.net-entreprises.fr/");
 
-        const String UrlDepotRGTest            = "https://depot-edit.dsnrg.net-entreprises.fr/deposer-dsn/1.0/";
-        const String UrlDepotMSATest           = "https://depot-formation.dsnra.net-entreprises.fr/deposer-dsn/1.0/";
-        const String UrlDepotRG                = "https://depot.dsnrg.net-entreprises.fr/deposer-dsn/1.0/";
-        const String UrlDepotMSA               = "https://depot.dsnra.net-entreprises.fr/deposer-dsn/1.0/";
+        static String UrlDepotRGTest            => Reglage(nameof(UrlDepotRGTest), "https://depot-edit.dsnrg.net-entreprises.fr/deposer-dsn/1.0/");
+        static String UrlDepotMSATest           => Reglage(nameof(UrlDepotMSATest), "https://depot-formation.dsnra.net-entreprises.fr/deposer-dsn/1.0/");
+        static String UrlDepotRG                => Reglage(nameof(UrlDepotRG), "https://depot.dsnrg.net-entreprises.fr/deposer-dsn/1.0/");
+        static String UrlDepotMSA               => Reglage(nameof(UrlDepotMSA), "https://depot.dsnra.net-entreprises.fr/deposer-dsn/1.0/");
 
-        const String UrlFicheParamTest         = "https://test-fpoc.net-entreprises.fr/lister-fiches-declarant/1.0/";
-        const String UrlFicheParam             = "https://fpoc.net-entreprises.fr/lister-fiches-siren/1.0/";
+        static String UrlFicheParamTest         => Reglage(nameof(UrlFicheParamTest), "https://test-fpoc.net-entreprises.fr/lister-fiches-declarant/1.0/");
+        static String UrlFicheParam             => Reglage(nameof(UrlFicheParam), "https://fpoc.net-entreprises.fr/lister-fiches-siren/1.0/");
+
+        /// <summary>
+        /// Base address of a service: the environment variable NORDAVEX_NE_ followed by the name in upper
+        /// case (e.g. NORDAVEX_NE_URLDEPOTRG), else today's address.
+        /// </summary>
+        static String Reglage(String nom, String defaut)
+        {
+            return Environment.GetEnvironmentVariable("NORDAVEX_NE_" + nom.ToUpperInvariant()) ?? defaut;
+        }
         #endregion
         /// <summary>
         /// Short message for display; the full variant below adds the TLS protocol setting, the
@@ -500,13 +509,12 @@ namespace NordaVex.APINetEntrprise
         }
 
         /// <summary>
-        /// The existence check looks at the bare random name in the current directory, not at the
-        /// combined path in Repdest.
+        /// A random name that no file in Repdest has yet.
         /// </summary>
         private String GetNameXml(String Repdest)
         {
             String sname;
-            do { sname = Path.GetRandomFileName(); sname = Path.ChangeExtension(sname, ".xml"); } while (File.Exists(sname));
+            do { sname = Path.GetRandomFileName(); sname = Path.ChangeExtension(sname, ".xml"); } while (File.Exists(Path.Combine(Repdest, sname)));
             return Path.Combine(Repdest, sname);
         }
 

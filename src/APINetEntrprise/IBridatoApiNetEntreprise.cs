@@ -1,7 +1,4 @@
-using BRIDATO.Logger;
 using BRIDATO.PaieExpert.Metier;
-using BRIDATO.PaieMetier;
-using BRIDATODiaClientGestion;
 using System.Runtime.InteropServices;
 
 namespace NordaVex.APINetEntrprise

@@ -1,23 +1,12 @@
 using BRIDATO.PaieExpert.Calcul.Dossier.Teledeclaration;
 using BRIDATO.PaieExpert.Metier;
 using BRIDATO.PaieExpert.Metier.Dgfip;
-using BRIDATO.PaieExpert.Metier.Teledeclaration;
 using BRIDATO.Util;
-using NordaVex.BRIDATOPaie.Extractions.Teledeclaration;
 using System;
 using System.Windows.Forms;
-using BRIDATO.PaieExpert.Metier.DSN.Teledeclaration;
 using System.Threading.Tasks;
-using BRIDATO.PaieExpert.Calcul.Dossier.Teledeclaration.DSN;
-using BRIDATO.PaieExpert.Calcul.Traitement.Dsn;
-using BRIDATO.PaieExpert.Calcul.Metier;
 using System.Net.Http;
 using System.Text.Json;
-using Newtonsoft.Json.Linq;
-using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json;
-using Microsoft.Extensions.Http;
-using BRIDATO.PaieExpert.Metier.Fps.Teledeclaration;
 using System.Security.Cryptography;
 
 namespace NordaVex.BRIDATOPaie

@@ -1,8 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using BRIDATO.Paie;
-using BRIDATO.BaseSystem.Metier;
-using BRIDATO.BaseSystem.DataAcces;
 
 namespace NordaVex.Paie
 {

@@ -1,7 +1,6 @@
 using BRIDATO.DiaClient;
 using BRIDATO.DiaClient.Gestion;
 using BRIDATO.DiaClient.Metier;
-using BRIDATO.iPaie.Donnees;
 using BRIDATO.iPaie.Metier;
 using System;
 using System.Runtime.InteropServices;

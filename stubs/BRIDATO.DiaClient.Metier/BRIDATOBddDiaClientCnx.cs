@@ -57,9 +57,10 @@ namespace BRIDATO.DiaClient.Metier
             return collabEnCours != null;
         }
 
-        public void changeDossierCourant(long adrId)
+        public bool changeDossierCourant(long adrId)
         {
             adresseEnCours = new BRIDATOTable<BRIDATOEnrAdresse>(this).Lire(adrId);
+            return adresseEnCours != null;
         }
 
         public DateTime getDateHeureServer() => Convert.ToDateTime(Scalar("SELECT NOW()"));

@@ -22,7 +22,7 @@ namespace BRIDATO.SQL
         public string err_DernierMsgErreur { get; protected set; } = "";
         public string nomserveur => Serveur;
 
-        public virtual void Connect(string user, string pass, string server, string db = null)
+        public virtual bool Connect(string user, string pass, string server, string db = null)
         {
             Deconnect();
             Serveur = server; database = db; Utilisateur = user; MotDePasse = pass;
@@ -37,6 +37,7 @@ namespace BRIDATO.SQL
                 Connexion = new MySqlConnection(cs.ConnectionString);
                 Connexion.Open();
                 err_DernierMsgErreur = "";
+                return true;
             }
             catch (MySqlException ex)
             {

@@ -1,26 +1,14 @@
 using BRIDATO.DiaClient.Metier;
-using BRIDATO.PaieExpert.Metier.Entites;
 using BRIDATO.PaieExpert.Metier.LienCompta;
 using BRIDATO.PaieExpert.Metier.LienCompta.ComptaBRIDATO;
 using BRIDATO.PaieExpert.Metier.LienCompta.Donnees;
-using BRIDATO.PaieMetier;
-using BRIDATO.PaieMetier.LienCompta;
-using BRIDATO.PaieMetier.Referentiels;
-using BRIDATO.Travaux;
 using BRIDATO.Util;
-using NordaVex.BRIDATOPaie.LienCompta.AccesMetier.Paie.Collections;
-using BRIDATODiaClientGestion;
-using BRIDATOPaieClientGestion;
-using Bridato;
-using PaieExpert.Metier;
-using PaieExpert.Referentiels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using BRIDATO.PaieExpert.Calcul.Dossier.LienCompta;
 
 namespace NordaVex.BRIDATOPaie.LienCompta
 {
