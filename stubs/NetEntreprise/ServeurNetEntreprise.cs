@@ -33,8 +33,10 @@ namespace NetEntreprise
         private readonly Dictionary<string, string> fiches = new Dictionary<string, string>();
         private readonly List<Depot> depots = new List<Depot>();
 
-        /// <summary>Every request received: "METHOD /SERVICE/rest".</summary>
-        public List<string> Appels { get; } = new List<string>();
+        private readonly List<string> appels = new List<string>();
+
+        /// <summary>Every request received so far: "METHOD /SERVICE/rest".</summary>
+        public List<string> Appels { get { lock (verrou) return appels.ToList(); } }
         public int Port { get; }
         public string Adresse => "http://127.0.0.1:" + Port + "/";
 
@@ -93,7 +95,7 @@ namespace NetEntreprise
             string service = chemin[0];
             lock (verrou)
             {
-                Appels.Add(ctx.Request.HttpMethod + " " + ctx.Request.Url.AbsolutePath);
+                appels.Add(ctx.Request.HttpMethod + " " + ctx.Request.Url.AbsolutePath);
                 if (service.StartsWith("URLCONNECT"))
                 {
                     Connecter(ctx);
