@@ -36,7 +36,8 @@ namespace BRIDATO.DiaClient.Gestion
         public long idVersionning { get; set; }
         public string sExoCode { get; set; }
         public BRIDATOEnrDocument oDocument { get; set; }
-        public BRIDATOEnrDoc_crit[] criteres { get; set; }
+        /// <summary>The document's criterion values, when loaded (not a column).</summary>
+        public BRIDATOEnrDoc_crit[] criteres;
     }
 
     public partial class BRIDATOEnrCritged

@@ -33,7 +33,7 @@ namespace BRIDATO.PaieExpert.Calcul.Dossier.Teledeclaration
             long adrId = cnx.adresseEnCours.idId;
             return Traiter(progression, () =>
             {
-                string flux = Convert.ToString(cnx.Scalar("SELECT sIdFlux FROM dsn_dsn WHERE idId=@p0 AND idAdr=@p1", dsnId, adrId))
+                string flux = cnx.Scalar("SELECT sIdFlux FROM dsn_dsn WHERE idId=@p0 AND idAdr=@p1", dsnId, adrId)?.ToString()
                     ?? throw new Exception("DSN " + dsnId + " inexistante");
                 return ("lister-retours-flux/1.0/" + flux, "CRM DSN " + dsnId, dsnId.ToString(), adrId);
             });

@@ -18,7 +18,7 @@ namespace BRIDATO.PaieExpert.Metier.Dgfip
         public void ImporterTauxPasPeriodeEnCours(string fichier)
         {
             long adrId = cnx.adresseEnCours.idId;
-            string periode = Convert.ToString(cnx.Scalar("SELECT sPeriode FROM paie_dossier WHERE idAdr=@p0", adrId))
+            string periode = cnx.Scalar("SELECT sPeriode FROM paie_dossier WHERE idAdr=@p0", adrId)?.ToString()
                 ?? throw new Exception("Le dossier n'a pas de base de paie");
             var taux = new System.Collections.Generic.List<(string nir, decimal taux)>();
             using (FileStream flux = File.Open(fichier, FileMode.Open, FileAccess.Read))
