@@ -51,6 +51,8 @@ namespace BRIDATO.DiaClient.Metier
 
         public string GenererJetonIdentification(BRIDATOEnrCollab collab, Dictionary<string, string> variables) => Generer("collab", collab.sCode, variables);
 
+        public string GenererJetonIdentification(BRIDATOEnrCollab collab) => Generer("collab", collab?.sCode ?? "", null);
+
         public string GenererJetonIdentification(BRIDATOEnrAdresse adresse, Dictionary<string, string> variables) => Generer("dossier", adresse.idId.ToString(), variables);
 
         public string GenererJetonIdentification(BRIDATOEnrWebuser_isuite webuser, Dictionary<string, string> variables) => Generer("webuser", webuser.idId.ToString(), variables);

@@ -46,7 +46,7 @@ namespace BRIDATO.Util
             DateTime.ParseExact(date ?? "", Motif(format), CultureInfo.InvariantCulture);
 
         /// <summary>A date written "yyyyMMdd", "ddMMyyyy" or "dd/MM/yyyy"; throws FormatException otherwise.</summary>
-        public static DateTime DateChaineVersDateTime(string date) =>
+        public static DateTime DateChaineVersDateTime(this string date) =>
             DateTime.ParseExact(date ?? "", new[] { "yyyyMMdd", "ddMMyyyy", "dd/MM/yyyy" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
 
         public static string DateTimeVersDateChaine(DateTime date, Format format) => date.ToString(Motif(format), CultureInfo.InvariantCulture);
