@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Security.Policy;
 using static NordaVex.IA.ACDIA;
-using static NordaVex.Sycodec.BRIDATOSycodec;
 
 namespace NordaVex.IA
 {
@@ -20,7 +19,7 @@ namespace NordaVex.IA
     }
 
     [ClassInterface(ClassInterfaceType.None)]
-    public class ACDIA : DiaClientCOM.BRIDATOCommon, IACDIA
+    public class ACDIA : BRIDATOCommon, IACDIA
     {
         /// <summary>
         /// Enumère les retours lors de l'utilisation des fonctions liées à l'IA
@@ -77,7 +76,7 @@ namespace NordaVex.IA
                 // The code, message and engine of the business result are copied into the
                 // COM-visible result type below.
                 BRIDATO.DiaClient.Gestion.IA.Modele.BRIDATORetourIA retourIA = (new BRIDATO.DiaClient.Metier.IA.BRIDATOMetierForfaitIA(cnxDia, true)).EstIADisponible();
-                return new BRIDATORetourIA() { codeRetour = retourIA.CodeRetour, message = retourIA.Message, moteurIA = retourIA.MoteurIA };
+                return new BRIDATORetourIA() { codeRetour = (BRIDATOEnumCodeRetourIA)retourIA.CodeRetour, message = retourIA.Message, moteurIA = (BRIDATOEnumMoteurIA)retourIA.MoteurIA };
 
             }
             catch (Exception ex)

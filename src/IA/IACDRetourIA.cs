@@ -1,4 +1,3 @@
-using NordaVex.ERP;
 using System;
 using System.Runtime.InteropServices;
 

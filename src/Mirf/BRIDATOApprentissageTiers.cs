@@ -4,25 +4,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using MIRF;
 
-// Cette interface est automatiquement générée à partir de BRIDATOApprentissageTiers
-[InterfaceType(ComInterfaceType.InterfaceIsDual)]
-public interface IACDApprentissageTiers
-{
-    /// <summary>
-    /// Each getter builds a new wrapper on every call, so two reads of the same property never
-    /// return the same COM object.
-    /// </summary>
-    BRIDATOPositionApprentissage Date { get; }
-    BRIDATOPositionApprentissage Piece { get; }
-    BRIDATOPositionApprentissage TTC { get; }
-    /// <summary>
-    /// HT and TVA come back as fresh arrays on every read; the client should copy one once rather
-    /// than index the property inside a loop.
-    /// </summary>
-    BRIDATOPositionApprentissageHTTVA[] HT { get; }
-    BRIDATOPositionApprentissageHTTVA[] TVA { get; }
-}
-
 /// <summary>
 /// Élément de la position retournée par MIRF
 /// </summary>

@@ -2,7 +2,7 @@ namespace NordaVex.Mirf;
 
 using System;
 
-using MIRF.BRIDATOMirf;
+using static MIRF.BRIDATOMirf;
 using System.Runtime.InteropServices;
 
 #nullable disable

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using MIRF;
-using MIRF.BRIDATOMirf;
+using static MIRF.BRIDATOMirf;
 using BRIDATO.Util;
 
 #nullable disable

@@ -1,5 +1,5 @@
 using System.Runtime.InteropServices;
-using MIRF.BRIDATOMirf;
+using static MIRF.BRIDATOMirf;
 
 namespace NordaVex.Mirf
 {

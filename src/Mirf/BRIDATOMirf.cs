@@ -115,9 +115,9 @@ namespace NordaVex.Mirf
                 if (OCRDocument.loadFromXML(new FileInfo(path)) != null)
                 {
                     ecritLog("Analyse MIR version .XML");
-                    // AnalyseMIRXML clears the error fields and sets its own on failure. Its
-                    // return value is not checked here, so this method returns true on that path.
-                    AnalyseMIRXML(path);
+                    // AnalyseMIRXML clears the error fields and sets its own on failure, and
+                    // its failure is this method's.
+                    if (!AnalyseMIRXML(path)) return false;
                     ecritLog("Analyse MIR terminée");
                 }
                 else

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
-using MIRF.BRIDATOMirf;
-using BRIDATO.Metier;
+using static MIRF.BRIDATOMirf;
 using MIRF;
 
 namespace NordaVex.Mirf
@@ -30,7 +29,7 @@ namespace NordaVex.Mirf
         /// <returns>
         /// Numéro de téléphone
         /// </returns>
-        public int Telephone { get; set; }
+        public string Telephone { get; set; }
         /// <summary>
         /// Numéro de(s) SIREN de la facture trouvé(s) 
         /// </summary>
@@ -158,12 +157,10 @@ namespace NordaVex.Mirf
         /// <param name="factureMirf">Les informations de la facture MIRF</param>
         public BRIDATOMirfFacture(Facture factureMirf)
         {
-            int helper;
-            // The first phone entry is only used when it parses as an int. Otherwise Telephone
-            // keeps its default of 0.
+            // The first phone entry is kept as read, leading 0 included. Otherwise Telephone
+            // stays null.
             if (factureMirf.Telephones != null && factureMirf.Telephones.Count() > 0)
-                if (int.TryParse(factureMirf.Telephones[0].text, out helper))
-                    Telephone = helper;
+                    Telephone = factureMirf.Telephones[0].text;
             // SIREN entries with null text are dropped. A null Sirens collection throws here.
             Siren = factureMirf.Sirens.Where(x => x.text != null).Select(x => x.text).ToArray();
             // With no intra-community VAT entry, the value is an empty string, not null.

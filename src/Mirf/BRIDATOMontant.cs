@@ -3,31 +3,7 @@ namespace NordaVex.Mirf;
 using System.Linq;
 using System.Runtime.InteropServices;
 using MIRF;
-using MIRF.BRIDATOMirf;
-
-// Cette interface est automatiquement générée à partir de BRIDATOMontant
-[InterfaceType(ComInterfaceType.InterfaceIsDual)]
-public interface IACDMontant
-{
-    /// <summary>
-    /// Postion du TTC
-    /// </summary>
-    BRIDATOPosition TTC { get; }
-
-
-    /// <summary>
-    /// Postion des différents montants HT
-    /// </summary>
-    BRIDATOMontantHT[] HT { get; }
-
-
-    /// <summary>
-    /// Détermine si on déclenche des traitements particuliers ou non pour un montant diagnostic positif 
-    /// </summary>
-    bool bdiagnostic { get; }
-
-}
-
+using static MIRF.BRIDATOMirf;
 
 /// <summary>
 /// Ccotient les éléments de l'BRIDATO ajoutés par l'utilisateur utile pour récupérer le résultat de MIRF

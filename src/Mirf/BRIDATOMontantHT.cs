@@ -2,31 +2,7 @@ namespace NordaVex.Mirf;
 
 using System.Runtime.InteropServices;
 using MIRF;
-using MIRF.BRIDATOMirf;
-
-// Cette interface est automatiquement générée à partir de BRIDATOMontantHT
-[InterfaceType(ComInterfaceType.InterfaceIsDual)]
-public interface IACDMontantHT
-{
-    /// <summary>
-    /// Taux de TVA en cours
-    /// </summary>
-    int taux { get; }
-
-
-    /// <summary>
-    /// Position du montant HT taux de TVA en cours
-    /// </summary>
-    BRIDATOPosition HT { get; }
-
-
-    /// <summary>
-    /// Position du montant TVA taux de TVA en cours
-    /// </summary>
-    BRIDATOPosition TVA { get; }
-
-}
-
+using static MIRF.BRIDATOMirf;
 
 /// <summary>
 /// Ccotient les éléments de l'BRIDATO ajoutés par l'utilisateur utile pour récupérer le résultat de MIRF

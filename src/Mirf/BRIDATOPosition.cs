@@ -2,7 +2,7 @@ namespace NordaVex.Mirf;
 
 using System.Runtime.InteropServices;
 using MIRF;
-using MIRF.BRIDATOMirf;
+using static MIRF.BRIDATOMirf;
 
 // Cette interface est automatiquement générée à partir de BRIDATOPosition
 [InterfaceType(ComInterfaceType.InterfaceIsDual)]
@@ -78,7 +78,7 @@ public class BRIDATOPosition : IACDPosition
             this.mot = mot;
             // text is left empty when the date has no value, rather than showing a formatted
             // default.
-            if (mot.value != null)
+            if (mot.value != default)
             {
                 // This gives a fixed day/month/year layout, for example 05/03/2021.
                 this._text = mot.value.ToString("dd/MM/yyyy");

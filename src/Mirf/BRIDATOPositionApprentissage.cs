@@ -3,42 +3,6 @@ namespace NordaVex.Mirf;
 using System.Runtime.InteropServices;
 using MIRF;
 
-// Cette interface est automatiquement générée à partir de BRIDATOPositionApprentissage
-[InterfaceType(ComInterfaceType.InterfaceIsDual)]
-public interface IACDPositionApprentissage
-{
-    /// <summary>
-    /// Borne gauche de l'BRIDATO
-    /// </summary>
-    double left { get; }
-
-
-    /// <summary>
-    /// Borne droite de l'BRIDATO
-    /// </summary>
-    double right { get; }
-
-
-    /// <summary>
-    /// Borne haute de l'BRIDATO
-    /// </summary>
-    double top { get; }
-
-
-    /// <summary>
-    /// Borne basse de l'BRIDATO
-    /// </summary>
-    double bottom { get; }
-
-
-    /// <summary>
-    /// Page à laquelle se trouve l'élément
-    /// </summary>
-    int idPage { get; }
-
-}
-
-
 /// <summary>
 /// Élément de la position retournée par MIRF
 /// </summary>

@@ -1,5 +1,5 @@
 using System.Runtime.InteropServices;
-using MIRF.BRIDATOMirf.Tiers;
+using static MIRF.BRIDATOMirf.Tiers;
 
 namespace NordaVex.Mirf
 {

@@ -4,7 +4,7 @@ using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 using MIRF;
-using MIRF.BRIDATOMirf;
+using static MIRF.BRIDATOMirf;
 using BRIDATO.Util;
 
 // Cette interface est automatiquement générée à partir de BRIDATOTiers
@@ -113,6 +113,8 @@ public interface IACDTiers : IACDCommon
     /// Ajoute la correspondance entre une date et un ensemble de taux de TVA
     /// </summary>
     void ajouteTauxTVA(string dateDebValide, string dateFinValide, int taux);
+
+    bool setLog(string sfile, bool reinitLog = false);
 }
 
 /// <summary>
@@ -126,12 +128,6 @@ public class Tiers : BRIDATOCommon, IACDTiers
     /// </summary>
     internal MIRF.BRIDATOMirf.Tiers tiers;
 
-    /// <summary>
-    /// Failures are stored in these fields and never thrown, so a caller must check them after each
-    /// call.
-    /// </summary>
-    private string _errmsg;
-    private string _errmsgcomplet;
     /// <summary>
     /// Construit un nouvel objet de tiers
     /// </summary>

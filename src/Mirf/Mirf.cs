@@ -1,4 +1,3 @@
-using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -6,7 +5,6 @@ using BRIDATO.SQL;
 using NordaVex.OCR;
 using MIRF;
 using System.IO;
-using BRIDATO.Log;
 
 #pragma warning disable CS0108 // Masque l'héritage du membre.
 #pragma warning disable CS0114 // Masque l'héritage du membre.

@@ -58,7 +58,7 @@ namespace NordaVex.OCR
             }
             set
             {
-                value.Select(T => new BRIDATO.Util.ACDOCR.OCRPage(
+                doc.pages = value.Select(T => new BRIDATO.Util.ACDOCR.OCRPage(
                     new BRIDATO.Util.ACDOCR.Classfication(T.informationsFacture.siren, T.informationsFacture.page, T.informationsFacture.confidenceSiren), T.height, T.width, T.numeroPage,
                     T.caracteres.Select(X => new BRIDATO.Util.ACDOCR.OCRCaractere(X.nbocr, X.left, X.right, X.top, X.bottom, X.text, X.isSuspicious)).ToArray())).ToArray();
             }
@@ -156,6 +156,7 @@ namespace NordaVex.OCR
             {
                 errmsg = "Le chemin est incorrect";
                 errmsgcomplet = "Le chemin est incorrect";
+                return;
             }
 
             try
