@@ -160,7 +160,7 @@ namespace NordaVex.Mirf
             // The first phone entry is kept as read, leading 0 included. Otherwise Telephone
             // stays null.
             if (factureMirf.Telephones != null && factureMirf.Telephones.Count() > 0)
-                    Telephone = factureMirf.Telephones[0].text;
+                Telephone = factureMirf.Telephones[0].text;
             // SIREN entries with null text are dropped. A null Sirens collection throws here.
             Siren = factureMirf.Sirens.Where(x => x.text != null).Select(x => x.text).ToArray();
             // With no intra-community VAT entry, the value is an empty string, not null.
