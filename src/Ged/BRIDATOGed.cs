@@ -139,7 +139,7 @@ namespace NordaVex.Ged
             if (!BRIDATO.Util.BRIDATODate.DateValide(date, BRIDATODate.Format.JJMMAAAA))
             {
                 _errmsg = "La date " + date + " est invalide!";
-                this._errmsgcomplet = this._errmsgcomplet;
+                this._errmsgcomplet = this._errmsg;
                 return "";
             }
             // The date must be in JJMMAAAA format. An empty string means no fiscal year covers
@@ -148,7 +148,7 @@ namespace NordaVex.Ged
             if (exo == null)
             {
                 _errmsg = "Aucun exercice ne couvre la date demandée (" + date + ")";
-                this._errmsgcomplet = this._errmsgcomplet;
+                this._errmsgcomplet = this._errmsg;
                 return "";
             }
             return exo.sCode;
@@ -164,13 +164,13 @@ namespace NordaVex.Ged
             if (!BRIDATO.Util.BRIDATODate.DateValide(datefin, BRIDATODate.Format.JJMMAAAA))
             {
                 _errmsg = "La date de fin d'exercice " + datefin + " est invalide!";
-                this._errmsgcomplet = this._errmsgcomplet;
+                this._errmsgcomplet = this._errmsg;
                 return "";
             }
             if (!String.IsNullOrEmpty(datedebut) && !BRIDATO.Util.BRIDATODate.DateValide(datedebut, BRIDATODate.Format.JJMMAAAA))
             {
                 _errmsg = "La date de debut d'exercice " + datedebut + " est invalide!";
-                this._errmsgcomplet = this._errmsgcomplet;
+                this._errmsgcomplet = this._errmsg;
                 return "";
             }
 
@@ -313,13 +313,12 @@ namespace NordaVex.Ged
 
             try
             {
-                // Returning "0" from inside the try skips the directory restore further down. In
-                // that case the process keeps the DLL folder as its current directory.
                 if (!new System.IO.FileInfo(document._Fichier).Exists)
                 {
                     errmsg = "Fichier inexistant (" + document.Fichier + ")";
                     // "0" means the file is missing, while "" means not connected or an exception.
                     // ajouteDocumentSemiAuto treats both as a failure.
+                    System.IO.Directory.SetCurrentDirectory(currentRepertoire);
                     return "0";
                 }
                 RempliStruct(document);
@@ -356,6 +355,8 @@ namespace NordaVex.Ged
             // open, so a successful automatic store never shows any UI.
             if (String.IsNullOrEmpty(retour) || retour == "0")
             {
+                // The failed store has already attached the criteria; the dialog attaches them again.
+                document.daa.criteres = null;
                 retour = this.ajouteDocumentManuel(document, multidossier);
             }
 
@@ -431,9 +432,7 @@ namespace NordaVex.Ged
             foreach (BRIDATOCritere tmp in document.doccrits)
             {
                 BRIDATOEnrCritged tmp2 = new BRIDATOEnrCritged();
-                // Codes are trimmed here but only upper-cased for the lookup further down. A code
-                // with surrounding spaces is created trimmed, yet looked up untrimmed, and then
-                // the lookup can throw KeyNotFoundException.
+                // Codes are trimmed here and for the lookup further down.
                 tmp2.sCode = tmp.Code.Trim();
                 tmp2.sLibelle = tmp.Libelle;
                 tmp2.iMode = 6;
@@ -454,7 +453,7 @@ namespace NordaVex.Ged
                 foreach (BRIDATOCritere tmp in document.doccrits)
                 {
                     BRIDATOEnrDoc_crit tmp2 = new BRIDATOEnrDoc_crit();
-                    tmp2.oCritged = newlistcrittmp[tmp.Code.ToUpper()];
+                    tmp2.oCritged = newlistcrittmp[tmp.Code.Trim().ToUpper()];
                     tmp2.sValeur = tmp.Valeur;
                     // A new array is built for each criterion, so the ones already on daa are kept
                     // and the new ones are appended in input order. Duplicate codes in the input
@@ -851,12 +850,7 @@ namespace NordaVex.Ged
                 tmpFiltre.sExoCode = exoCode;
                 
 
-                // The list is loaded only on the first call and kept afterwards. Later calls reuse
-                // it, whatever plan id or fiscal year they pass.
-                if (listeDocArboDossier == null)
-                {
-                    listeDocArboDossier = this.metier.recupereListeDocument(oadresse.idId, tmpFiltre, null);
-                }
+                listeDocArboDossier = this.metier.recupereListeDocument(oadresse.idId, tmpFiltre, null);
 
                 // A document matches when its name contains nomDocument or equals piece exactly.
                 // Results are ordered by name, descending.

@@ -1,19 +1,9 @@
 using BRIDATO.DiaClient.Gestion;
-using BRIDATO.DiaClient.Metier;
-using BRIDATO.DiaClient.Metier.Sycodec;
-using BRIDATO.DiaClient.Sycodec;
-using BRIDATO.PaieExpert.Metier;
 using BRIDATO.Util;
-using NordaVex.IA;
-using NordaVex.Sycodec;
-using DiaClientCOM;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
-using static BRIDATO.DiaClient.Gestion.BRIDATOGedFiltreCritere;
-using static NordaVex.Sycodec.BRIDATOSycodecClasses;
 
 namespace NordaVex.Ged
 {

@@ -1,14 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 using NordaVex.Connexion;
-using NordaVex.Script;
 using System.Windows.Forms;
-using Sycomore.Manager.Parametre;
-using Telerik.WinControls.Data;
-using NordaVex.TerminologieDia;
-using BRIDATOServiceDIAProxy;
 using System.Linq.Expressions;
-using NordaVex.Metier;
 
 namespace NordaVex.Ged
 {

@@ -56,18 +56,19 @@ namespace NordaVex.Pdf
         /// <param name="password">mot de passe pour ouvrir le PDF s'il y en a un sinon mettre string.Empty</param>
         public int getNbPagesDocument(string pdfPath, string password = "")
         {
+            this.razError();
             try
             {
                 System.IO.FileInfo FI = new System.IO.FileInfo(pdfPath);
-                // The existence and extension checks only set errmsg and do not return, so
-                // getNbPages is still called and its exception decides the result.
                 if (!FI.Exists)
                 {
                     this.errmsg = "Le document " + pdfPath + " n'existe pas.";
+                    return 0;
                 }
                 if (FI.Extension.ToLower() != ".pdf")
                 {
                     this.errmsg = "Le document " + pdfPath + " n'est pas de type pdf.";
+                    return 0;
                 }
                 // The extension check ignores case, so ".PDF" passes.
                 return pdfTools.getNbPages(FI, password);
