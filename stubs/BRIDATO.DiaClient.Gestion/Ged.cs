@@ -15,7 +15,7 @@ namespace BRIDATO.DiaClient.Gestion
         public string sExoCode { get; set; }
         public BRIDATOEnrDocument oDocument { get; set; }
         /// <summary>Criteria of the document (table doc_crit), loaded when the filter asks for them.</summary>
-        public BRIDATOEnrDoc_crit[] criteres { get; set; }
+        public BRIDATOEnrDoc_crit[] criteres;
     }
 
     /// <summary>The document's metadata (table document); its file is in doc_fichier.</summary>
@@ -62,7 +62,7 @@ namespace BRIDATO.DiaClient.Gestion
         public long idId { get; set; }
         public long idParent { get; set; }
         public string sLibelle { get; set; }
-        public BRIDATOEnrArboged[] fils { get; set; }
+        public BRIDATOEnrArboged[] fils;
     }
 
     public partial class BRIDATOGedFiltre
