@@ -504,8 +504,9 @@ namespace NordaVex.iDepot
                     _errmsgcomplet = _errmsg;
                     return false;
                 }
-                // Unlike SetCodeDossier, adresseEnCours is not updated here.
+                // As in SetCodeDossier, the file also becomes the connection's current address.
                 oadresse = dossiers[0];
+                cnxDia.adresseEnCours = oadresse;
                 return isConnecte();
             }
             catch (Exception oException)
@@ -811,8 +812,7 @@ namespace NordaVex.iDepot
             catch (Exception oException)
             {
                 _errmsgcomplet = oException.ToString();
-                // Shares the release error message.
-                _errmsg = "Erreur de la libération du document.";
+                _errmsg = "Erreur de la réservation du document.";
             }
             return false;
         }
@@ -1142,8 +1142,8 @@ namespace NordaVex.iDepot
         {
             ecritLog("RecupererDocPic");
             string listeIds = "";
-            // Filters on the connection's current address, not on oadresse; SetCodeDossier keeps
-            // both equal by setting adresseEnCours, SetCodeDossierFromSiret does not.
+            // Filters on the connection's current address, not on oadresse; SetCodeDossier and
+            // SetCodeDossierFromSiret keep both equal by setting adresseEnCours.
             long adrIdEnCours = cnxDia.iAdrIdEnCours;
             foreach (BRIDATOInfoDociDepot infoDoc in iDepotTabDoc)
             {
@@ -1160,22 +1160,20 @@ namespace NordaVex.iDepot
             }
             using (ACDSQL sql = new ACDSQL(cnxDia))
             {
-                // Rows are not matched to documents by PDOC_ID, so the query is expected to return
-                // them in the same order as iDepotTabDoc and no more rows than documents; a
-                // document without a paniere_pdp row shifts every later assignment.
-                string requete = "SELECT PPDP_UUID_PIC, PPDP_I_STATUT_CODE_BRIDATO, PPDP_I_STATUT_CODE_PIC, PPDP_TIMESTP_DISPO FROM paniere_pdp " + $"WHERE (PDOC_ID in ({listeIds})) AND ADR_ID = {adrIdEnCours}";
+                // Each row goes to the document of its PDOC_ID; a document without a paniere_pdp row
+                // keeps its defaults.
+                string requete = "SELECT PPDP_UUID_PIC, PPDP_I_STATUT_CODE_BRIDATO, PPDP_I_STATUT_CODE_PIC, PPDP_TIMESTP_DISPO, PDOC_ID FROM paniere_pdp " + $"WHERE (PDOC_ID in ({listeIds})) AND ADR_ID = {adrIdEnCours}";
                 if (sql.Exec(requete))
                 {
-                    int index = 0;
                     while (sql.Suivant())
                     {
+                        int index = Array.FindIndex(iDepotTabDoc, d => d.id == sql.Col(sql.getIndexColonne("PDOC_ID")));
                         iDepotTabDoc[index].PicId = sql.Col(sql.getIndexColonne("PPDP_UUID_PIC"));
                         iDepotTabDoc[index].StatutErreurBridato = sql.ColInt(sql.getIndexColonne("PPDP_I_STATUT_CODE_BRIDATO"));
                         iDepotTabDoc[index].StatutErreurPic = sql.ColInt(sql.getIndexColonne("PPDP_I_STATUT_CODE_PIC"));
                         // Convert.ToDateTime throws on a value it cannot parse, which propagates
                         // to the caller's catch.
                         iDepotTabDoc[index].DateMiseADispo = Convert.ToDateTime(sql.Col(sql.getIndexColonne("PPDP_TIMESTP_DISPO")));
-                        index++;
                     }
                 }
             }

@@ -1,6 +1,5 @@
 using BRIDATO.DiaClient.Gestion;
 using BRIDATO.DiaClient.Metier;
-using NordaVex.il2phaDLL;
 using System.Runtime.InteropServices;
 
 namespace NordaVex.iDepot

@@ -74,7 +74,7 @@ namespace BRIDATO.DiaClient.Metier
 
         public bool isDossierExist(string code) => Convert.ToInt64(cnx.Scalar("SELECT COUNT(*) FROM adresse WHERE sCode=@p0", code)) > 0;
 
-        public IEnumerable<BRIDATOEnrAdresse> getDossiers(BRIDATODossierFiltre f)
+        public BRIDATOEnrAdresse[] getDossiers(BRIDATODossierFiltre f)
         {
             var args = new List<object>();
             var cond = new List<string> { Droits(args) };
@@ -123,7 +123,7 @@ namespace BRIDATO.DiaClient.Metier
                 args.Add(f.DateSortieLimite.ToString("yyyyMMdd"));
                 cond.Add("(dDateSortie IS NULL OR dDateSortie='' OR dDateSortie>=@p" + (args.Count - 1) + ")");
             }
-            return Charger(cond, args);
+            return Charger(cond, args).ToArray();
         }
 
         private IEnumerable<BRIDATOEnrAdresse> Portefeuille(string jointure, object[] valeurs, BRIDATODossierFiltre f)

@@ -1,4 +1,4 @@
-// Replacement for the vendor's dossier business class (BRIDATO.DiaClient.Metier): fiscal years by date (table exercice).
+// Replacement for the vendor's dossier business class (BRIDATO.DiaClient.Metier): fiscal years by date (table exercice), a dossier by code.
 using System;
 using System.Linq;
 using BRIDATO.DiaClient.Gestion;
@@ -36,5 +36,13 @@ namespace BRIDATO.DiaClient.Metier
             table.Sauver(exo);
             return exo;
         }
+    }
+}
+
+namespace BRIDATO.DiaClient.Metier
+{
+    public partial class BRIDATOMetierDossier
+    {
+        public BRIDATO.DiaClient.Gestion.BRIDATOEnrAdresse getDossier(string code) => getDossier(code, false);
     }
 }
