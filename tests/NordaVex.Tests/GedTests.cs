@@ -8,6 +8,8 @@ using Xunit;
 
 namespace NordaVex.Tests
 {
+    /// <summary>The jobs switch the process's current directory and open forms: these classes run one after the other.</summary>
+    [Collection("RepertoireCourant")]
     public class GedTests : IDisposable
     {
         private readonly BaseDeTest db = new BaseDeTest();

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace NordaVex.Tests
 {
+    [Collection("RepertoireCourant")]
     public class IDepotTests : IDisposable
     {
         private readonly BaseDeTest db = new BaseDeTest();
