@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using NordaVex.Connexion;
-using System.Windows.Forms;
 using System.Linq.Expressions;
 
 namespace NordaVex.Ged
