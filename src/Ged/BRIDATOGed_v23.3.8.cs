@@ -1,13 +1,9 @@
 using BRIDATO.DiaClient.Gestion;
-using BRIDATO.DiaClient.Metier;
-using BRIDATO.PaieExpert.Metier;
 using BRIDATO.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
-using static BRIDATO.DiaClient.Gestion.BRIDATOGedFiltreCritere;
 
 namespace NordaVex.Ged
 {

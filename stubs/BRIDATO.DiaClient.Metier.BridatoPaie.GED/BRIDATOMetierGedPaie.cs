@@ -66,8 +66,8 @@ namespace BRIDATO.DiaClient.Metier.BridatoPaie.GED
                     Criteres(identifiant, type, idContrat).Select(c => (c.codeCritere, c.valeurs[0])).ToArray());
                 return;
             }
-            cnx.Execute("UPDATE document SET sNom=@p0, sOrigine=@p1, bContenu=@p2 WHERE idId=@p3",
-                Path.GetFileNameWithoutExtension(fichier), fichier, File.ReadAllBytes(fichier), daa.oDocument.idId);
+            cnx.Execute("UPDATE document SET sNom=@p0, sOrigine=@p1 WHERE idId=@p2", Path.GetFileNameWithoutExtension(fichier), fichier, daa.oDocument.idId);
+            cnx.Execute("UPDATE doc_fichier SET sExtension=@p0, bContenu=@p1 WHERE idDoc=@p2", Path.GetExtension(fichier), File.ReadAllBytes(fichier), daa.oDocument.idId);
         }
     }
 
@@ -94,8 +94,8 @@ namespace BRIDATO.DiaClient.Metier.BridatoPaie.GED
                 args.Add(c.codeCritere);
                 string code = "@p" + (args.Count - 1);
                 var valeurs = (c.valeurs ?? new string[0]).Select(v => { args.Add(v); return "@p" + (args.Count - 1); }).ToList();
-                cond.Add(valeurs.Count == 0 ? "0=1" : "idId IN (SELECT oDoc_arbo_adr FROM doc_crit WHERE (sCodeCritere=" + code + " OR oCritged=" + code
-                    + ") AND sValeur IN (" + string.Join(",", valeurs) + "))");
+                cond.Add(valeurs.Count == 0 ? "0=1" : "idId IN (SELECT oDoc_arbo_adr FROM doc_crit WHERE oCritged=" + code
+                    + " AND sValeur IN (" + string.Join(",", valeurs) + "))");
             }
             return new BRIDATOTable<BRIDATOEnrDoc_arbo_adr>(cnx).Select(string.Join(" AND ", cond) + " ORDER BY idId", args.ToArray()).ToArray();
         }
@@ -110,8 +110,9 @@ namespace BRIDATO.DiaClient.Metier.BridatoPaie.GED
         internal static BRIDATOEnrDoc_arbo_adr Ajouter(BRIDATOBddDiaClientCnx cnx, long adrId, long arbogedId, string nom, string origine, byte[] contenu,
             params (string code, string valeur)[] criteres)
         {
-            var document = new BRIDATOEnrDocument { sNom = nom, sOrigine = origine, bContenu = contenu, dhDateCreat = DateTime.Now.ToString("ddMMyyyyHHmm"), oCollab = cnx.collabEnCours };
+            var document = new BRIDATOEnrDocument { sNom = nom, sOrigine = origine, dhDateCreat = DateTime.Now.ToString("ddMMyyyyHHmm"), oCollab = cnx.collabEnCours };
             new BRIDATOTable<BRIDATOEnrDocument>(cnx).Sauver(document);
+            cnx.Execute("INSERT INTO doc_fichier (idDoc, sExtension, bCrypte, bContenu) VALUES (@p0,@p1,0,@p2)", document.idId, Path.GetExtension(origine), contenu);
             var daa = new BRIDATOEnrDoc_arbo_adr { idAdr = adrId, idArboged = arbogedId, oDocument = document };
             new BRIDATOTable<BRIDATOEnrDoc_arbo_adr>(cnx).Sauver(daa);
             foreach ((string code, string valeur) in criteres)
@@ -119,7 +120,7 @@ namespace BRIDATO.DiaClient.Metier.BridatoPaie.GED
                 cnx.Execute("INSERT IGNORE INTO critged (sCode, sLibelle) VALUES (@p0, @p0)", code);
                 new BRIDATOTable<BRIDATOEnrDoc_crit>(cnx).Sauver(new BRIDATOEnrDoc_crit
                 {
-                    oDoc_arbo_adr = daa, oCritged = new BRIDATOEnrCritged { sCode = code }, sCodeCritere = code, sValeur = valeur,
+                    oDoc_arbo_adr = daa, oCritged = new BRIDATOEnrCritged { sCode = code }, sValeur = valeur,
                 });
             }
             return daa;

@@ -51,13 +51,14 @@ namespace NordaVex.Tests
         /// <summary>A GED document of a dossier in a plan node, with its criteria; gives back its DAA id.</summary>
         private long Document(long adrId, long arboged, string nom, params (string code, string valeur)[] criteres)
         {
-            db.Exec("INSERT INTO document (sNom, bContenu) VALUES (@p0, @p1)", nom, Encoding.UTF8.GetBytes(nom));
-            db.Exec("INSERT INTO doc_arbo_adr (idAdr, idArboged, oDocument) VALUES (@p0, @p1, LAST_INSERT_ID())", adrId, arboged);
+            db.Exec("INSERT INTO document (sNom) VALUES (@p0)", nom);
+            db.Exec("INSERT INTO doc_fichier (idDoc, sExtension, bCrypte, bContenu) VALUES (LAST_INSERT_ID(), '.xml', 0, @p0)", Encoding.UTF8.GetBytes(nom));
+            db.Exec("INSERT INTO doc_arbo_adr (idAdr, idArboged, oDocument) SELECT @p0, @p1, MAX(idId) FROM document", adrId, arboged);
             long daa = Convert.ToInt64(db.Valeur("SELECT LAST_INSERT_ID()"));
             foreach (var (code, valeur) in criteres)
             {
                 db.Exec("INSERT IGNORE INTO critged (sCode, sLibelle) VALUES (@p0, @p0)", code);
-                db.Exec("INSERT INTO doc_crit (oDoc_arbo_adr, oCritged, sCodeCritere, sValeur) VALUES (@p0, @p1, @p1, @p2)", daa, code, valeur);
+                db.Exec("INSERT INTO doc_crit (oDoc_arbo_adr, oCritged, sValeur) VALUES (@p0, @p1, @p2)", daa, code, valeur);
             }
             return daa;
         }
@@ -217,7 +218,7 @@ namespace NordaVex.Tests
             Assert.Equal("cdi_dossier_v2", modele.DocNom);
             Assert.Equal("20", modele.ArbogedId);
             Assert.Equal(new[] { "MODELE=" + cdi, "TYPEMODELE=DOSSIER", "CTTACDPAIE=0" }, modele.criteres.Select(c => c.Code + "=" + c.Valeur));
-            Assert.Equal("v2", Encoding.UTF8.GetString((byte[])db.Valeur("SELECT d.bContenu FROM document d JOIN doc_arbo_adr a ON a.oDocument=d.idId WHERE a.idId=@p0", modele.DaaId)));
+            Assert.Equal("v2", Encoding.UTF8.GetString((byte[])db.Valeur("SELECT f.bContenu FROM doc_fichier f JOIN doc_arbo_adr a ON a.oDocument=f.idDoc WHERE a.idId=@p0", modele.DaaId)));
             Assert.Equal("cdi_contrat", dia.RecupererModeleContrat(cdi, 7, DiaBRIDATOPaie.PaieModeleDossier).DocNom);
             Assert.Equal("cdi_cabinet", dia.RecupererModeleCabinet((int)cabinet, cdi, DiaBRIDATOPaie.PaieModeleCabinet).DocNom);
             Assert.Null(dia.RecupererModeleDossier(cdi, DiaBRIDATOPaie.PaieModeleCabinet));
@@ -283,7 +284,7 @@ namespace NordaVex.Tests
         }
 
         private string Recu(string nom) => Encoding.UTF8.GetString((byte[])db.Valeur(
-            "SELECT d.bContenu FROM document d JOIN doc_arbo_adr a ON a.oDocument=d.idId WHERE a.idAdr=@p0 AND a.idArboged=11 AND d.sNom=@p1", adr, nom));
+            "SELECT f.bContenu FROM doc_fichier f JOIN document d ON d.idId=f.idDoc JOIN doc_arbo_adr a ON a.oDocument=d.idId WHERE a.idAdr=@p0 AND a.idArboged=11 AND d.sNom=@p1", adr, nom));
 
         [Fact]
         public void TelechargerCrmsDsn_classe_les_comptes_rendus_de_la_DSN_dans_la_GED()
@@ -294,7 +295,7 @@ namespace NordaVex.Tests
             Assert.True(tele.TelechargerCrmsDsn(5), tele.ErrMsgComplet);
             string flux = db.Valeur("SELECT sIdFlux FROM dsn_dsn WHERE idId=5").ToString();
             Assert.Equal(flux, System.Xml.Linq.XElement.Parse(Recu("CRM DSN 5")).Attribute("flux").Value);
-            Assert.Equal(1L, db.Valeur("SELECT COUNT(*) FROM doc_crit WHERE sCodeCritere='DSN_ID' AND sValeur='5'"));
+            Assert.Equal(1L, db.Valeur("SELECT COUNT(*) FROM doc_crit WHERE oCritged='DSN_ID' AND sValeur='5'"));
 
             Assert.False(tele.TelechargerCrmsDsn(99));
             Assert.Equal("Echec de téléchargement des comptes rendus.", tele.ErrMsg);
