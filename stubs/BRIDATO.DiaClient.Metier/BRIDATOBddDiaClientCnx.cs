@@ -65,7 +65,9 @@ namespace BRIDATO.DiaClient.Metier
 
         public DateTime getDateHeureServer() => Convert.ToDateTime(Scalar("SELECT NOW()"));
 
-        public void setVariable(string nom, string valeur) => parametres.setParam("VARIABLE", nom, valeur);
+        /// <summary>Sets the server session variable <paramref name="nom"/>, which getVariable reads back.</summary>
+        public void setVariable(string nom, string valeur) =>
+            Execute("SET SESSION " + nom.Replace("`", "") + " = " + (long.TryParse(valeur, out long n) ? n.ToString() : "@p0"), valeur);
 
         /// <summary>The service account, from the parameters SYSTEME/UTILISATEUR and SYSTEME/MOTDEPASSE.</summary>
         public BRIDATOCompteSystem RecupCompteSystem() => new BRIDATOCompteSystem
