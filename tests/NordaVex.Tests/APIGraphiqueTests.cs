@@ -39,32 +39,11 @@ namespace NordaVex.Tests
             db.Dispose();
         }
 
-        /// <summary>Opens the dialog and runs <paramref name="pilote"/> on it once it is shown; a dialog still open 5 s later is an error.</summary>
+        /// <summary>Opens the dialog and runs <paramref name="pilote"/> on it once it is shown.</summary>
         private FselectionAdresse Ouvrir(Action<FselectionAdresse> pilote)
         {
-            Exception erreur = null;
-            bool pilote_fait = false;
             var fenetre = new FselectionAdresse(cnx);
-            var minuteur = new Timer { Interval = 200 };
-            minuteur.Tick += (s, e) =>
-            {
-                var f = Application.OpenForms.OfType<FselectionAdresse>().SingleOrDefault();
-                if (f == null) return;
-                if (pilote_fait)
-                {
-                    erreur = erreur ?? new Exception("Le dialogue est resté ouvert");
-                    f.Close();
-                    return;
-                }
-                pilote_fait = true;
-                minuteur.Interval = 5000;
-                try { pilote(f); }
-                catch (Exception ex) { erreur = ex; f.Close(); }
-            };
-            minuteur.Start();
-            fenetre.ShowDialog();
-            minuteur.Dispose();
-            if (erreur != null) throw new Exception("Pilotage du dialogue", erreur);
+            BaseDeTest.Piloter(() => fenetre.ShowDialog(), pilote);
             return fenetre;
         }
 

@@ -44,31 +44,44 @@ namespace NordaVex.Tests
             return Convert.ToInt64(Valeur("SELECT idId FROM adresse WHERE sCode=@p0", code));
         }
 
-        /// <summary>Shows <paramref name="dialogue"/> modally and lets <paramref name="pilote"/> drive the open form of type <typeparamref name="TForm"/>.</summary>
+        /// <summary>
+        /// Runs <paramref name="dialogue"/>, which shows a modal <typeparamref name="TForm"/>, and lets <paramref name="pilote"/>
+        /// drive it once it is shown. An exception of the pilot, or a dialog (or message box) still open 5 s after the pilot or
+        /// 30 s after the start, closes the open forms and fails the test instead of hanging it.
+        /// </summary>
         public static void Piloter<TForm>(Action dialogue, Action<TForm> pilote) where TForm : System.Windows.Forms.Form
         {
+            Exception erreur = null;
+            DateTime limite = DateTime.Now.AddSeconds(30);
+            bool piloteFait = false;
+            void Fermer()
+            {
+                foreach (var ouvert in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList()) ouvert.Close();
+            }
             var minuteur = new System.Windows.Forms.Timer { Interval = 200 };
-            var debut = DateTime.Now;
-            bool pilote_ = false, bloque = false;
             minuteur.Tick += (s, e) =>
             {
-                if (DateTime.Now - debut > TimeSpan.FromSeconds(30))
-                {
-                    // Watchdog: a dialog (or a message box) still open fails the test instead of hanging it.
-                    minuteur.Stop();
-                    bloque = true;
-                    foreach (var ouvert in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList()) ouvert.Close();
-                    return;
-                }
-                TForm f = System.Windows.Forms.Application.OpenForms.OfType<TForm>().FirstOrDefault();
-                if (pilote_ || f == null || !f.Visible) return;
-                pilote_ = true;
-                pilote(f);
+                TForm f = System.Windows.Forms.Application.OpenForms.OfType<TForm>().FirstOrDefault(x => x.Visible);
+                if (piloteFait || f == null) return;
+                piloteFait = true;
+                limite = DateTime.Now.AddSeconds(5);
+                try { pilote(f); }
+                catch (Exception ex) { erreur = ex; Fermer(); }
+            };
+            // A timer of its own, so that it still ticks while the pilot waits in a message box.
+            var chien = new System.Windows.Forms.Timer { Interval = 500 };
+            chien.Tick += (s, e) =>
+            {
+                if (DateTime.Now <= limite || System.Windows.Forms.Application.OpenForms.Count == 0) return;
+                erreur = erreur ?? new TimeoutException("Le dialogue " + typeof(TForm).Name + " est resté ouvert");
+                Fermer();
             };
             minuteur.Start();
+            chien.Start();
             dialogue();
             minuteur.Dispose();
-            if (bloque) throw new TimeoutException("Le dialogue " + typeof(TForm).Name + " est resté ouvert");
+            chien.Dispose();
+            if (erreur != null) throw new Exception("Pilotage du dialogue", erreur);
         }
 
         public static T Champ<T>(System.Windows.Forms.Control parent, string nom) where T : System.Windows.Forms.Control =>

@@ -5,11 +5,10 @@ using System.Windows.Forms;
 using NordaVex.Connexion;
 using NordaVex.Ged;
 using Xunit;
+using static NordaVex.Tests.BaseDeTest;
 
 namespace NordaVex.Tests
 {
-    /// <summary>The jobs switch the process's current directory and open forms: these classes run one after the other.</summary>
-    [Collection("RepertoireCourant")]
     public class GedTests : IDisposable
     {
         private readonly BaseDeTest db = new BaseDeTest();
@@ -58,25 +57,6 @@ namespace NordaVex.Tests
             Assert.True(long.TryParse(id, out long n) && n > 0, ged.errmsgcomplet);
             return id;
         }
-
-        /// <summary>Runs <paramref name="action"/> on the dialog once it is shown (a timer of the thread that shows it).</summary>
-        private static void QuandDialogue(Action<FCreationDocument> action)
-        {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                var f = Application.OpenForms.OfType<FCreationDocument>().FirstOrDefault(x => x.Visible);
-                if (f == null) return;
-                timer.Stop();
-                timer.Dispose();
-                action(f);
-                // A dialog still open (store refused) is closed so that the test fails instead of waiting.
-                if (!f.IsDisposed && f.Visible) f.Close();
-            };
-            timer.Start();
-        }
-
-        private static T Champ<T>(Form f, string nom) where T : Control => (T)f.Controls.Find(nom, true)[0];
 
         [Fact]
         public void Ouvrir_un_dossier_par_les_trois_connexions()
@@ -171,14 +151,14 @@ namespace NordaVex.Tests
             Ouvrir();
             var doc = Stockage("releve.txt", "relevé", arbo: null);
             doc.ajouteCritere("BANQUE", "B1");
-            QuandDialogue(f =>
+            string id = null;
+            BaseDeTest.Piloter<FCreationDocument>(() => id = ged.ajouteDocumentSemiAuto(doc), f =>
             {
                 Assert.Equal("releve", Champ<TextBox>(f, "txtNom").Text);
                 Champ<TextBox>(f, "txtNom").Text = "Relevé de mars";
                 Champ<ComboBox>(f, "cboPlan").SelectedIndex = 2;
                 Champ<Button>(f, "btnValider").PerformClick();
             });
-            string id = ged.ajouteDocumentSemiAuto(doc);
             Assert.True(long.TryParse(id, out long n) && n > 0, ged.errmsgcomplet);
             BRIDATODocument lu = ged.getEnrDocument(id);
             Assert.Equal("Relevé de mars", lu.DocNom);
@@ -190,7 +170,8 @@ namespace NordaVex.Tests
         public void ajouteDocumentManuel_change_de_dossier_ou_s_annule()
         {
             Ouvrir();
-            QuandDialogue(f =>
+            string id = null;
+            BaseDeTest.Piloter<FCreationDocument>(() => id = ged.ajouteDocumentManuel(Stockage("statuts.txt", "statuts", null), true), f =>
             {
                 Champ<ComboBox>(f, "cboPlan").SelectedIndex = 0;
                 Champ<TextBox>(f, "txtDossier").Text = "NUL";
@@ -199,12 +180,12 @@ namespace NordaVex.Tests
                 Champ<TextBox>(f, "txtDossier").Text = "DOS2";
                 Champ<Button>(f, "btnValider").PerformClick();
             });
-            string id = ged.ajouteDocumentManuel(Stockage("statuts.txt", "statuts", null), true);
             Assert.True(long.TryParse(id, out long n) && n > 0, ged.errmsgcomplet);
             Assert.Equal("DOS2", db.Valeur("SELECT a.sCode FROM doc_arbo_adr d JOIN adresse a ON a.idId=d.idAdr WHERE d.idId=@p0", id));
 
-            QuandDialogue(f => Champ<Button>(f, "btnAnnuler").PerformClick());
-            Assert.Equal("0", ged.ajouteDocumentManuel(Stockage("annule.txt", "x")));
+            string annule = null;
+            BaseDeTest.Piloter<FCreationDocument>(() => annule = ged.ajouteDocumentManuel(Stockage("annule.txt", "x")), f => Champ<Button>(f, "btnAnnuler").PerformClick());
+            Assert.Equal("0", annule);
             Assert.Equal(1L, Convert.ToInt64(db.Valeur("SELECT COUNT(*) FROM doc_arbo_adr")));
         }
 

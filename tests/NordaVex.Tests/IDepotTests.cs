@@ -9,7 +9,6 @@ using Xunit;
 
 namespace NordaVex.Tests
 {
-    [Collection("RepertoireCourant")]
     public class IDepotTests : IDisposable
     {
         private readonly BaseDeTest db = new BaseDeTest();

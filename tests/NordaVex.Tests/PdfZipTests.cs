@@ -11,7 +11,6 @@ using Xunit;
 
 namespace NordaVex.Tests
 {
-    [Collection("RepertoireCourant")]
     public class PdfZipTests : IDisposable
     {
         private readonly string rep = Path.Combine(Path.GetTempPath(), "nvx_pdfzip_" + Guid.NewGuid().ToString("N"));
