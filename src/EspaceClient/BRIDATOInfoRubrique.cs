@@ -12,6 +12,9 @@ namespace NordaVex.EspaceClient
     {
         private string _rubrique;
         private string _valeur;
+
+        public BRIDATOInfoRubrique() { }
+
         /// <summary>
         /// Both values are stored as given, including null; no check is made here.
         /// </summary>

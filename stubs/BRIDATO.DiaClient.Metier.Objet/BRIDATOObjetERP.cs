@@ -1,5 +1,5 @@
 // Replacement for the vendor's ERP object (BRIDATO.DiaClient.Metier.Objet): connection strings and URLs
-// encrypted with our own AES-128 cipher (BRIDATOCryptographie); it reads back only what it wrote.
+// encrypted with our own AES-128 cipher (BRIDATOCryptographie), in the documented form "login,motdepasse,serveur,database,code".
 using System;
 using BRIDATO.DiaClient.Metier;
 using BRIDATO.DiaClient.Gestion;
@@ -23,11 +23,11 @@ namespace BRIDATO.DiaClient.Metier.Objet
             Login = login; MotDePasse = motDePasse; Serveur = serveur; BDD = bdd; CodeDossier = codeDossier;
         }
 
-        public override string ToString() => string.Join("\n", Login, MotDePasse, Serveur, BDD, CodeDossier);
+        public override string ToString() => string.Join(",", Login, MotDePasse, Serveur, BDD, CodeDossier);
 
         public static ChaineCnxAES128 Lire(string texte)
         {
-            string[] p = texte.Split('\n');
+            string[] p = texte.Split(',');
             if (p.Length != 5) throw new FormatException("Chaîne de connexion invalide");
             return new ChaineCnxAES128(p[0], p[1], p[2], p[3], p[4]);
         }

@@ -50,6 +50,14 @@ namespace BRIDATO.DiaClient.Metier
         /// <summary>Support level of the DiaClient base (parameter DIACLIENT/NIVEAU).</summary>
         public int niveauVersion => int.TryParse(parametres.getParam("DIACLIENT", "NIVEAU"), out int n) ? n : 0;
 
+        /// <summary>Opens the session; the MySQL user's collaborator (the collab row of the same code) becomes the connected one, null when there is none.</summary>
+        public override bool Connect(string user, string pass, string server, string db = null)
+        {
+            base.Connect(user, pass, server, db);
+            ConnecterCollaborateur(user);
+            return true;
+        }
+
         /// <summary>Makes <paramref name="code"/> the connected collaborator; false when unknown.</summary>
         public bool ConnecterCollaborateur(string code)
         {

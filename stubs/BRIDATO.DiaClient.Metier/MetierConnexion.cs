@@ -90,19 +90,26 @@ namespace BRIDATO.DiaClient.Metier
                 var noms = valeurs.Select(v => { args.Add(v); return "@p" + (args.Count - 1); }).ToList();
                 cond.Add(noms.Count == 0 ? "0=1" : colonne + " IN (" + string.Join(",", noms) + ")");
             }
+            // A firm code ending in % finds the firms whose code begins with what precedes it.
+            string Societe(string code)
+            {
+                args.Add(code);
+                return "oSociete" + (code?.EndsWith("%") == true ? " LIKE @p" : "=@p") + (args.Count - 1);
+            }
             Egal("sCabCompta", f.CabCompta);
             Egal("sCabPaie", f.CabPaie);
             Egal("sDosscpta", f.DossCompta);
             Egal("sDosspaie", f.DossPaie);
             Egal("sSiret", f.Siret);
-            Egal("oSociete", f.SocCode);
+            if (!string.IsNullOrEmpty(f.SocCode)) cond.Add(Societe(f.SocCode));
             Egal("oGenre", f.GenreCode);
             Egal("sGrpCode", f.CodeGroupe);
             Egal("idId", f.AdrId);
             if (f.LienComptabilite) cond.Add("bLienCompta=1");
             if (f.LienPaie) cond.Add("bLienPaie=1");
-            if (f.AvacActif) cond.Add("iAvac=1");
-            Dans("oSociete", f.TabSocCode);
+            // AVAC: the dossier's iAvac 1 forces it, 0 defers to its firm's setting.
+            if (f.AvacActif) cond.Add("(iAvac=1 OR (IFNULL(iAvac,0)=0 AND oSociete IN (SELECT sCode FROM societe WHERE iAvac<>0)))");
+            if (f.TabSocCode != null) cond.Add(f.TabSocCode.Length == 0 ? "0=1" : "(" + string.Join(" OR ", f.TabSocCode.Select(Societe)) + ")");
             if (!string.IsNullOrEmpty(f.CabinetComptabiliteGI))
             {
                 args.Add(f.CabinetComptabiliteGI);

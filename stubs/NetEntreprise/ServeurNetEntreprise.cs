@@ -24,7 +24,16 @@ namespace NetEntreprise
             "UrlDepotRGTest", "UrlDepotMSATest", "UrlDepotRG", "UrlDepotMSA", "UrlFicheParamTest", "UrlFicheParam",
         };
 
-        private sealed class Depot { public int Id; public string Siret; public string Service; public string Contenu; }
+        private sealed class Depot
+        {
+            public int Id; public string Siret; public string Service; public string Contenu;
+            public string Jour = DateTime.Today.ToString("yyyy-MM-dd");
+
+            /// <summary>Whether the day of receipt lies in the range, each bound a month (yyyy-MM) or a day (yyyy-MM-dd); an empty end leaves it open.</summary>
+            public bool Dans(string debut, string fin) =>
+                string.CompareOrdinal(Jour.Substring(0, Math.Min(debut.Length, 10)), debut) >= 0
+                && (fin == "" || string.CompareOrdinal(Jour.Substring(0, Math.Min(fin.Length, 10)), fin) <= 0);
+        }
 
         private readonly HttpListener ecoute = new HttpListener();
         private readonly object verrou = new object();
@@ -118,8 +127,9 @@ namespace NetEntreprise
                 }
                 else if (service.StartsWith("URLRECHERCHE") && chemin.Length >= 4 && chemin[1] == "lister-retours-declarant")
                 {
-                    Envoyer(ctx.Response, 200, Liste(depots.Where(d => d.Siret == siret), new XAttribute("debut", chemin[3]),
-                        new XAttribute("fin", chemin.Length > 4 ? chemin[4] : "")));
+                    string fin = chemin.Length > 4 ? chemin[4] : "";
+                    Envoyer(ctx.Response, 200, Liste(depots.Where(d => d.Siret == siret && d.Dans(chemin[3], fin)), new XAttribute("debut", chemin[3]),
+                        new XAttribute("fin", fin)));
                 }
                 else if (service.StartsWith("URLRECHERCHE") && chemin.Length >= 4 && chemin[1] == "lister-retours-flux")
                 {

@@ -205,6 +205,8 @@ namespace NordaVex.Tests
             long d2 = db.Dossier("D2", "Beta", "CAB2");
             db.Exec("INSERT INTO liaison_externe (iTypeTable, iTypeLiaison, sRubriqueExterne, sValeur) VALUES (1, 1, 'LienJFE', @p0), (1, 2, NULL, @p1)", d1.ToString(), d2.ToString());
             db.Exec("UPDATE adresse SET iAvac=1, sDosscpta='C2', oGenre='SA', sGrpCode='G1' WHERE idId=@p0", d2);
+            db.Dossier("D3", "Gamma", "AV1");
+            db.Exec("UPDATE societe SET iAvac=1 WHERE sCode='AV1'");
             db.Exec("INSERT INTO parametre (sSection, sCle, sValeur) VALUES ('ACDAVAC', 'SERVEUR', 'srv')");
             db.Exec("INSERT INTO liste_dia (idListe, idAdr) VALUES (7, @p0), (8, @p1)", d1, d2);
             Assert.True(Connecter());
@@ -214,7 +216,8 @@ namespace NordaVex.Tests
             Assert.True(cnx.isDossierNetEntreprise(d2.ToString()));
             Assert.False(cnx.isDossierJeDeclare(d2.ToString()));
             Assert.True(cnx.IsAvac("D2"));
-            Assert.Equal(new[] { "D2" }, cnx.getDossiersAVAC().Select(d => d.code));
+            Assert.True(cnx.IsAvac("D3"));
+            Assert.Equal(new[] { "D2", "D3" }, cnx.getDossiersAVAC().Select(d => d.code));
             Assert.Equal(new[] { "C2" }, cnx.GetDossiersAVACparCabinet(new[] { "CAB2" }));
             Assert.Empty(cnx.GetDossiersAVACparCabinet(new[] { "CAB1" }));
             Assert.Equal("srv", cnx.getValeurParametre(CodeProduit.BridatoServiceAVAC, "SERVEUR"));
@@ -226,6 +229,8 @@ namespace NordaVex.Tests
             Assert.Equal("D2", cnx.GetDossierFiltre(0).code);
             Assert.Equal("D1", cnx.GetDossiersFiltre(new BRIDATOFiltreDossier { adrId = d1 }).Single().code);
             Assert.Equal("D1", cnx.GetDossierFiltre(0).code);
+            Assert.Equal(new[] { "D1", "D2" }, cnx.GetDossiersFiltre(new BRIDATOFiltreDossier { sEtabCode = "CAB%" }).Select(d => d.code));
+            Assert.Equal(new[] { "D2", "D3" }, cnx.GetDossiersFiltre(new BRIDATOFiltreDossier { tabEtabCode = new[] { "CAB2", "AV%" } }).Select(d => d.code));
             Assert.Equal(1, cnx.GetNbDossierListeDia(7));
             Assert.Equal("D2", cnx.GetDossiersListeDia(8).Single().code);
             Assert.Equal("D2", cnx.GetDossierListeDia(0).code);

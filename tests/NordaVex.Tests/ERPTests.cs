@@ -17,6 +17,9 @@ namespace NordaVex.Tests
             BRIDATOChaineCnxAES128 c = erp.DecrypterChaineConnexionSansCle(chaine);
             Assert.Equal("compta secret 127.0.0.1 dia D1", string.Join(" ", c.login, c.motDePasse, c.serveur, c.bDD, c.codeDossier));
             Assert.Equal("D1", erp.DecrypterChaineConnexion(chaine, BRIDATOCryptographie.CleParDefaut).codeDossier);
+            // The documented plain form, encrypted elsewhere.
+            c = erp.DecrypterChaineConnexion(BRIDATOCryptographie.Crypter("erp_user,Secret42,srv-erp.local,dia_erp,GARAGE", "cle"), "cle");
+            Assert.Equal("erp_user Secret42 srv-erp.local dia_erp GARAGE", string.Join(" ", c.login, c.motDePasse, c.serveur, c.bDD, c.codeDossier));
         }
 
         [Fact]

@@ -38,7 +38,10 @@ namespace NordaVex.Tests
         {
             Connecter();
             ec.RemplirListeInfoEspaceClient(new BRIDATOInfoRubrique("SIRET", "12345678900011"));
-            ec.RemplirListeInfoEspaceClient(new BRIDATOInfoRubrique("POSTES", "4"));
+            var postes = (BRIDATOInfoRubrique)Activator.CreateInstance(typeof(BRIDATOInfoRubrique));
+            postes.rubrique = "POSTES";
+            postes.valeur = "4";
+            ec.RemplirListeInfoEspaceClient(postes);
             Assert.True(ec.EnvoyerInfoEspaceClient(BRIDATOConnexion.CodeProduit.ComptaExpert, 2), ec.errmsgcomplet);
 
             BRIDATOPortailClient.InfosClient info = portail.Infos.Single();

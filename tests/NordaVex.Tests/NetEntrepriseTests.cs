@@ -79,10 +79,13 @@ namespace NordaVex.Tests
             string id = Deposer("DSN " + suffixe);
             serveur.AjouterFiche(siret.Substring(0, 9), "<fiches siren=\"" + siret.Substring(0, 9) + "\"><fiche id=\"F1\"/></fiches>");
 
-            Assert.True(api.RechercherParPlage(siret, "DUPONT", "Jean", "secret", rep, "2024-01", "2024-03", out string plage));
+            string mois = DateTime.Today.ToString("yyyy-MM");
+            Assert.True(api.RechercherParPlage(siret, "DUPONT", "Jean", "secret", rep, "2024-01", mois, out string plage));
             XElement liste = XElement.Load(plage);
             Assert.Equal("2024-01", liste.Attribute("debut").Value);
             Assert.Equal(new[] { id }, liste.Elements("retour").Select(r => r.Attribute("id").Value));
+            Assert.True(api.RechercherParPlage(siret, "DUPONT", "Jean", "secret", rep, "2024-01", "2024-03", out plage));
+            Assert.Empty(XElement.Load(plage).Elements("retour"));
             Assert.True(api.DepotParPlage(siret, "DUPONT", "Jean", "secret", rep, "2024-01", "", out string depots));
             Assert.Equal("URLDEPOT" + suffixe, XElement.Load(depots).Element("retour").Attribute("service").Value);
             Assert.True(api.RecupFicheParam(siret, "DUPONT", "Jean", "secret", siret.Substring(0, 9), rep, out string fiche));

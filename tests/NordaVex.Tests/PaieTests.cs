@@ -308,10 +308,13 @@ namespace NordaVex.Tests
             Declarant();
             var tele = Connecte<BRIDATOPaieTeledeclaration>();
 
-            Assert.True(tele.TelechargerCrmsDsnParDate("20240101", "20240331"), tele.ErrMsgComplet);
-            var liste = System.Xml.Linq.XElement.Parse(Recu("CRM 2024-01-01 2024-03-31"));
-            Assert.Equal("2024-03-31", liste.Attribute("fin").Value);
+            string jour = DateTime.Today.ToString("yyyy-MM-dd");
+            Assert.True(tele.TelechargerCrmsDsnParDate("20240101", jour.Replace("-", "")), tele.ErrMsgComplet);
+            var liste = System.Xml.Linq.XElement.Parse(Recu("CRM 2024-01-01 " + jour));
+            Assert.Equal(jour, liste.Attribute("fin").Value);
             Assert.Single(liste.Elements("retour"));
+            Assert.True(tele.TelechargerCrmsDsnParDate("20240101", "20240331"), tele.ErrMsgComplet);
+            Assert.Empty(System.Xml.Linq.XElement.Parse(Recu("CRM 2024-01-01 2024-03-31")).Elements("retour"));
             Assert.True(tele.TelechargerCrmsDsnParDate("20240101", ""), tele.ErrMsgComplet);
             Assert.Equal("", System.Xml.Linq.XElement.Parse(Recu("CRM 2024-01-01")).Attribute("fin").Value);
         }
@@ -403,6 +406,7 @@ namespace NordaVex.Tests
             Assert.Equal("641:1000/0@31 421:0/1000@31", Lignes(janvier));
             Assert.Equal("\r\nAucune écriture sur la période", compta.LireEcrituresTraitees(1).MessagesErreurs);
             Assert.Equal("4/1500.00", db.Valeur("SELECT CONCAT(COUNT(*), '/', SUM(rDebit)) FROM compta_ecriture WHERE idAdr=@p0 AND sJournal='OD'", adr));
+            Assert.Equal(BaseDeTest.Utilisateur.ToUpper(), db.Valeur("SELECT sColCode FROM sessionweb"));
 
             Assert.Equal(0, compta.TransfererEcrituresDeCompta(new[] { 1 }, "2024-01-01", "20240229", 1));
             Assert.Equal("Le transfert des écritures de comptabilité a échoué", compta.ErrMsg);
