@@ -238,7 +238,7 @@ namespace NordaVex.Connexion
 				using (BinaryReader binaryReader = new BinaryReader(tempPhotoFileInfo.OpenRead()))
 				{
 					// Only the first ten bytes are read; every signature test below looks at no
-					// more than these, and the TGA test compares all ten as ASCII text.
+					// more than these, except the TGA test, which reads the file's footer.
 					bytes = binaryReader.ReadBytes(10);
 				}
 				string extention;
@@ -292,7 +292,7 @@ namespace NordaVex.Connexion
 				{
 					extention = ".pcx";
 				}
-				else if (Encoding.ASCII.GetString(bytes).Equals("TRUEVISION"))
+				else if (Encoding.ASCII.GetString(File.ReadAllBytes(tempPhotoFileInfo.FullName)).EndsWith("TRUEVISION-XFILE.\0"))
 				{
 					extention = ".tga";
 				}
@@ -579,8 +579,10 @@ namespace NordaVex.Connexion
 				}
 				return ad;
 			}
-			catch
+			catch (Exception ex)
 			{
+				_errmsg = "Erreur lors de la recherche du dossier";
+				_errmsgcomplet = ex.Message;
 			}
 			return null;
 		}
@@ -615,8 +617,10 @@ namespace NordaVex.Connexion
 				}
 				return ad;
 			}
-			catch
+			catch (Exception ex)
 			{
+				_errmsg = "Erreur lors de la recherche du dossier";
+				_errmsgcomplet = ex.Message;
 			}
 			return null;
 		}
@@ -1404,10 +1408,15 @@ namespace NordaVex.Connexion
 				{
 					string olddatabase = sql.ExecSelect("SELECT DATABASE();");
 					sql.ChangeDatabase(db);
-					bMaj = new BRIDATODescriptionModele(cnxSystem).isMajNecessaire(descriptionini);
-					// This restore is skipped when the check throws, and the connection then stays
-					// on db.
-					sql.ChangeDatabase(olddatabase);
+					try
+					{
+						bMaj = new BRIDATODescriptionModele(cnxSystem).isMajNecessaire(descriptionini);
+					}
+					finally
+					{
+						// The connection goes back to the original database even when the check throws.
+						sql.ChangeDatabase(olddatabase);
+					}
 				}
 				return bMaj;
 			}
@@ -1441,8 +1450,14 @@ namespace NordaVex.Connexion
 					// way as in isMajNecessaire.
 					string olddatabase = sql.ExecSelect("SELECT DATABASE();");
 					sql.ChangeDatabase(db);
-					new BRIDATODescriptionModele(cnxSystem).MiseAJourBDD(descriptionini, dumpsql);
-					sql.ChangeDatabase(olddatabase);
+					try
+					{
+						new BRIDATODescriptionModele(cnxSystem).MiseAJourBDD(descriptionini, dumpsql);
+					}
+					finally
+					{
+						sql.ChangeDatabase(olddatabase);
+					}
 				}
 				return true;
 			}
@@ -1737,12 +1752,11 @@ namespace NordaVex.Connexion
 		{
 			BRIDATOMetierDossier metier = new BRIDATOMetierDossier(cnxDia);
 			BRIDATOEnrAdresse dossier = metier.getDossier(codeDossier, false);
-			if (dossier == null)
+			if (dossier?.oSociete == null)
 			{
 				return null;
 			}
-			// The file's firm code selects the environment; a file without a firm is not handled
-			// here.
+			// The file's firm code selects the environment; a file without a firm has none.
 			return RecupererEnvironnementParSociete(dossier.oSociete.sCode, rafraichir);
 		}
 

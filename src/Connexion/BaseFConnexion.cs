@@ -325,6 +325,9 @@ namespace NordaVex.Connexion
                 {
                     return liste;
                 }
+                // A query replaces the cached list and its keys.
+                liste.Clear();
+                ReinitialiserListeBases(fichierIni, serveur);
                 using (BRIDATO.SQL.ACDSQL sQLReq = new BRIDATO.SQL.ACDSQL(bdd))
                 {
                     HashSet<string> listeTmp = new HashSet<string>();

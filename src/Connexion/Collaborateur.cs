@@ -11,7 +11,7 @@ namespace NordaVex.Connexion
     public class Collaborateur : IACDCollaborateur
     {
         internal BRIDATO.DiaClient.Gestion.BRIDATOEnrCollab collab = null;
-        internal Securite[] secus = null;
+        internal Securite[] secus = new Securite[0];
         internal string _ServLibelle = null;
         private BRIDATO.DiaClient.Metier.BRIDATOBddDiaClientCnx cnx = null;
 

@@ -1286,8 +1286,7 @@ namespace NordaVex.Connexion
 
         /// <summary>
         /// A value of 0 defers to the société setting and 1 forces true; any other value gives
-        /// false. The deferral dereferences oSociete with no null check, unlike the societe
-        /// property.
+        /// false. A file with no société defers to false.
         /// </summary>
         public bool isAvac
         {
@@ -1295,7 +1294,7 @@ namespace NordaVex.Connexion
             {
                 if (dossier.iAvac == 0)
                 {
-                    return Convert.ToBoolean(dossier.oSociete.iAvac);
+                    return dossier.oSociete != null && Convert.ToBoolean(dossier.oSociete.iAvac);
                 }
                 else if (dossier.iAvac == 1)
                 {
@@ -1617,14 +1616,18 @@ namespace NordaVex.Connexion
 
         /// <summary>
         /// The linked file is resolved only when iTvaGroupe is 1 and the id is positive. A new
-        /// Dossier is built on every read with no caching and no null check on the lookup.
+        /// Dossier is built on every read with no caching; a file the lookup does not find gives null.
         /// </summary>
         public Dossier dossierAssujettiUnique
         {
             get
             {
                 if (dossier.idAssujettiTvaGroupe > 0 && dossier.iTvaGroupe == 1)
-                    return new Dossier(metier.getDossier(dossier.idAssujettiTvaGroupe), cnxDia);
+                {
+                    BRIDATO.DiaClient.Gestion.BRIDATOEnrAdresse assujetti = metier.getDossier(dossier.idAssujettiTvaGroupe);
+                    if (assujetti != null)
+                        return new Dossier(assujetti, cnxDia);
+                }
                 return null;
             }
         }

@@ -89,8 +89,8 @@ namespace NordaVex.Utils
     public class BRIDATOUtils : BRIDATOCommon , IACDUtils
     {
         /// <summary>
-        /// This cache is filled by getSiretDossierFromSiren. While it is non-null,
-        /// getInfoDossierFromSiret searches only these entries and never queries again.
+        /// This cache is filled by getSiretDossierFromSiren. getInfoDossierFromSiret searches
+        /// these entries first and queries for a SIRET they do not hold.
         /// </summary>
         private InfoDossier[] informationDossier;
 
@@ -104,11 +104,12 @@ namespace NordaVex.Utils
             razError();
             try
             {
-                if (informationDossier !=null)
+                // A SIRET is matched as SIREN followed by NIC, with no separator. A SIRET
+                // missing from the cached list is looked up below.
+                InfoDossier enCache = informationDossier?.FirstOrDefault(dossier => $"{dossier.SIREN}{dossier.NIC}" == siret);
+                if (enCache != null)
                 {
-                    // A SIRET is matched as SIREN followed by NIC, with no separator. A SIRET
-                    // missing from the cached list returns null even if it exists elsewhere.
-                    return informationDossier.FirstOrDefault(dossier => $"{dossier.SIREN}{dossier.NIC}" == siret);
+                    return enCache;
                 }
 
                 // Créer le filtre avec le siret
@@ -349,9 +350,8 @@ namespace NordaVex.Utils
                 _errmsg = "Erreur de cryptage";
                 _errmsgcomplet = ex.Message;
             }
-            // On failure the input is returned unchanged. The result alone does not show whether
-            // encryption happened.
-            return chaine;
+            // On failure null is returned, with _errmsg set.
+            return null;
         }
 
         public string DecrypterChaine(string chaine)

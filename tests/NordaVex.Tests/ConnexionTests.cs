@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -83,6 +84,18 @@ namespace NordaVex.Tests
                 BaseDeTest.Champ<Button>(f, "buttonConnexion").PerformClick();
             });
             Assert.True(cnx.isMariaDb());
+
+            // A forced refresh of the base list drops the cached names that are gone.
+            var ini = new BRIDATO.Util.BRIDATOFichierIni(Path.GetTempFileName());
+            ini.AddSetting("SERVEUR_" + BaseDeTest.Serveur, "BASE1", "disparue");
+            Assert.Contains("disparue", ListeBases.Lire(ini, false));
+            Assert.Equal(new[] { false, true }, new[] { "disparue", db.Nom }.Select(ListeBases.Lire(ini, true).Contains));
+            Assert.DoesNotContain("disparue", ListeBases.Lire(ini, false));
+        }
+
+        private class ListeBases : BaseFConnexion
+        {
+            public static HashSet<string> Lire(BRIDATO.Util.BRIDATOFichierIni ini, bool forcer) => RecupererListeBases(BaseDeTest.Serveur, BaseDeTest.Utilisateur, BaseDeTest.MotDePasse, ini, out _, forcer);
         }
 
         [Fact]
@@ -209,6 +222,7 @@ namespace NordaVex.Tests
             db.Exec("UPDATE societe SET iAvac=1 WHERE sCode='AV1'");
             db.Exec("INSERT INTO parametre (sSection, sCle, sValeur) VALUES ('ACDAVAC', 'SERVEUR', 'srv')");
             db.Exec("INSERT INTO liste_dia (idListe, idAdr) VALUES (7, @p0), (8, @p1)", d1, d2);
+            Assert.Equal(0, cnx.getNbDossierJFE());
             Assert.True(Connecter());
             Assert.Equal(new[] { "D1" }, cnx.getDossiersJFE().Select(d => d.code));
             Assert.True(cnx.isDossierJFE(d1.ToString()));
@@ -255,6 +269,9 @@ namespace NordaVex.Tests
             var env = cnx.RecupererEnvironnementParDossier("D1");
             Assert.Equal("srvP", env.srvDataBRIDATOPaie);
             Assert.Equal("PC", env.codeCabinetCompta);
+            db.Dossier("D9", "Sans cabinet", "SUPPR");
+            db.Exec("DELETE FROM societe WHERE sCode='SUPPR'");
+            Assert.Null(cnx.RecupererEnvironnementParDossier("D9"));
             Assert.Equal(1, cnx.RecupererListeCollabAvecNiveauCodeProdGI(3, "GI1"));
             Assert.Equal("Bob", cnx.RecupererCollabAvecNiveauCodeProdGI(0).Nom);
         }

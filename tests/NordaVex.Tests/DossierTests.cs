@@ -54,6 +54,7 @@ namespace NordaVex.Tests
             Assert.Equal("EX1", d.exerciceCourant.code);
             Assert.Equal(new[] { "EX0" }, d.RecupererExoCodeDossier("20000630"));
             Assert.Empty(d.optionIsuite);
+            Assert.False(new Connexion.Dossier(new BRIDATO.DiaClient.Gestion.BRIDATOEnrAdresse(), null).isAvac);
 
             Assert.True(d.isSynchroNecessaire(1));
             d.MajSynchro(1);
@@ -98,6 +99,10 @@ namespace NordaVex.Tests
                 Assert.Equal("Paris", u.getInfoDossierFromNom("alpha", "Paris").Single().Ville);
                 Assert.Equal("00012", u.getInfoDossierFromTVA("FR00123456789").NIC);
                 Assert.Null(u.getInfoDossierFromSiret("99999999900000"));
+                // The SIRETs kept from one SIREN do not hide another company's.
+                BRIDATORecupInfoDossier.Registre.Add(new BRIDATORecupInfoDossier.InfoDossier { SIREN = "987654321", NIC = "00011", Ville = "Nantes" });
+                Assert.Equal(2, u.getSiretDossierFromSiren("123456789").Length);
+                Assert.Equal("Nantes", u.getInfoDossierFromSiret("98765432100011").Ville);
             }
             finally
             {
