@@ -592,10 +592,10 @@ namespace NordaVex.APINetEntrprise
 
             // The body is sent already gzipped; the client adds Content-Encoding: gzip to match.
             byte[] responseContent = myClient.UploadData(url.AbsoluteUri, File.ReadAllBytes(temp));
+            File.Delete(temp);
 
-            // The response is decoded as ASCII, so any non-ASCII character in the returned XML
-            // becomes '?'.
-            var xml = System.Text.Encoding.ASCII.GetString(responseContent);
+            // The returned XML is UTF-8, so accented characters are kept.
+            var xml = System.Text.Encoding.UTF8.GetString(responseContent);
             var nomucert = GetNameXml(RepDest);
             File.WriteAllText(nomucert, xml);
             return nomucert;

@@ -212,6 +212,7 @@ namespace NordaVex.BRIDATOPaie
         /// <returns>les valeurs du critère CTTACDPAIE des documents correspondant aux citères de la recherche</returns>
         public string[] GetDocumentsCritereCTTACDPAIE(BRIDATOFiltreCritere filtreCritere)
         {
+            RazErreur();
             // A null filter, null conditions or an empty list returns null with an error. An empty
             // array means the search ran and matched nothing, or failed partway.
             if (filtreCritere?.conditions == null || filtreCritere.conditions.Count < 1)

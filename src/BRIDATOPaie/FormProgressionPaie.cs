@@ -17,6 +17,8 @@ namespace NordaVex.BRIDATOPaie
         public FormProgressionPaie(bool autoriserAnnuler, ProgressBarStyle progressBarStyle = ProgressBarStyle.Continuous, string texteDefaut = "Traitement en cours...")
         {
             InitializeComponent();
+            // Annuler (or Escape) only asks the task to stop; the dialog closes when the task ends.
+            buttonAnnuler.DialogResult = DialogResult.None;
 
             // On termine le texte par des points de suspension
             if (!texteDefaut.EndsWith("..."))

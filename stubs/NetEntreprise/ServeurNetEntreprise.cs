@@ -123,7 +123,7 @@ namespace NetEntreprise
                     using (var lecteur = new StreamReader(gz, Encoding.UTF8)) depot.Contenu = lecteur.ReadToEnd();
                     depots.Add(depot);
                     Envoyer(ctx.Response, 200, new XElement("depot", new XElement("id", depot.Id), new XElement("service", service),
-                        new XElement("octets", Encoding.UTF8.GetByteCount(depot.Contenu)), new XElement("statut", "recu")).ToString());
+                        new XElement("octets", Encoding.UTF8.GetByteCount(depot.Contenu)), new XElement("statut", "reçu")).ToString());
                 }
                 else if (service.StartsWith("URLRECHERCHE") && chemin.Length >= 4 && chemin[1] == "lister-retours-declarant")
                 {

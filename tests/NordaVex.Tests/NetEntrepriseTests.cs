@@ -49,6 +49,7 @@ namespace NordaVex.Tests
         {
             Assert.True(api.DeposeDSN(siret, "DUPONT", "Jean", "secret", Dsn(contenu), rep, out string xml), api.GetErrMsgComplet());
             Assert.Equal(rep, Path.GetDirectoryName(xml));
+            Assert.Equal("reçu", XElement.Load(xml).Element("statut").Value);
             return XElement.Load(xml).Element("id").Value;
         }
 

@@ -319,6 +319,20 @@ namespace NordaVex.Tests
             Assert.Equal("", System.Xml.Linq.XElement.Parse(Recu("CRM 2024-01-01")).Attribute("fin").Value);
         }
 
+        [Fact]
+        public void Annuler_attend_la_fin_de_la_tache()
+        {
+            var fp = new FormProgressionPaie(true);
+            int retour = 0;
+            BaseDeTest.Piloter<FormProgressionPaie>(() => retour = fp.FaireUneTache(System.Threading.Tasks.Task.Run(async () =>
+            {
+                try { await System.Threading.Tasks.Task.Delay(10000, fp.Cancellation.Token); } catch (OperationCanceledException) { }
+                await System.Threading.Tasks.Task.Delay(300);
+                return 7;
+            })), f => BaseDeTest.Champ<System.Windows.Forms.Button>(f, "buttonAnnuler").PerformClick());
+            Assert.Equal(7, retour);
+        }
+
         /// <summary>A one-sheet xlsx file whose cells are given row by row (numbers as numbers).</summary>
         private string Classeur(params object[][] lignes)
         {
