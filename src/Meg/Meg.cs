@@ -318,7 +318,7 @@ namespace NordaVex.Meg {
             }
             try {
                 if(metierExports != null) {
-                    exports = new BRIDATOExports(metierExports);
+                    exports = metierExports.exports == null ? null : new BRIDATOExports(metierExports);
                 }
                 if(exports != null)
                     return CONST_ERREURACD_OK;
