@@ -25,9 +25,9 @@ namespace NordaVex.JeFacture
         {
             get
             {
-                // Once connected, the business object's message takes precedence. Before that, the
-                // local message set by the connection checks is returned.
-                return metier != null ? metier.errmsg : _errmsg;
+                // The local message, set by the connection and dossier checks, takes precedence;
+                // otherwise, once connected, the business object's message is returned.
+                return metier != null && string.IsNullOrEmpty(_errmsg) ? metier.errmsg : _errmsg;
             }
         }
 
@@ -144,6 +144,7 @@ namespace NordaVex.JeFacture
         /// <returns></returns>
         public bool chargerListeFacture(string adrcode)
         {
+            razError();
             // An unknown code sets both messages and returns false without changing the current
             // dossier.
             BRIDATOEnrAdresse adresse = new BRIDATOMetierDossier(cnxDia).getDossier(adrcode);
@@ -171,6 +172,7 @@ namespace NordaVex.JeFacture
         /// <returns></returns>
         public bool stockerFacture(string adrcode, string id, int taille, int typeFacture, int status)
         {
+            razError();
             BRIDATOEnrAdresse adresse = new BRIDATOMetierDossier(cnxDia).getDossier(adrcode);
             if (adresse == null)
             {
