@@ -146,6 +146,7 @@ namespace NordaVex.APIGraphique
             // the typed code.
             fSel.BTNSearch.PerformClick();
             fSel.ShowDialog();
+            fSel.Dispose();
             return (T)fSel.retour;
         }
 
@@ -200,6 +201,7 @@ namespace NordaVex.APIGraphique
             fSel.retour = data;
             if (saisie != null) fSel.CodeDossier.Text = saisie.Text;
             fSel.ShowDialog(this.HandleFenetreParent);
+            fSel.Dispose();
             return fSel.retour;
         }
 

@@ -68,8 +68,7 @@ namespace NordaVex.Sycomore
         }
 
         /// <summary>
-        /// Returns -1 if listing fails. Once listing has succeeded, it returns the listed count
-        /// even if a later download throws partway through.
+        /// Returns -1 if listing or any download fails; otherwise the number of statements fetched.
         /// </summary>
         public int RecupReleve(string repertoire,string refAbonnement)
         {
@@ -93,6 +92,7 @@ namespace NordaVex.Sycomore
             {
                 _errmsg="Erreur lors de la récupéraion des relevés";
                 _errmsgcomplet = ex.Message;
+                cpt = -1;
             }
             return cpt;
         }      
