@@ -317,9 +317,9 @@ public class BRIDATOFacture : IACDFacture
     /// </summary>
     public BRIDATOPosition Siren(int position)
     {
-        // Siren reads only the cache and returns null until Sirens or getNbSirens has run once. A
-        // negative position is not guarded and throws.
-        if (_sirens != null && position < _sirens.Length)
+        // Reading the property fills the cache on the first call. A negative position is not
+        // guarded and throws.
+        if (Sirens != null && position < _sirens.Length)
             return _sirens[position];
         else
             return null;
@@ -354,8 +354,8 @@ public class BRIDATOFacture : IACDFacture
     /// </summary>
     public BRIDATOPosition Siret(int position)
     {
-        // This returns null until Sirets or GetNbSirets has run once; a negative position throws.
-        if (_sirets != null && position < _sirets.Length)
+        // Reading the property fills the cache on the first call; a negative position throws.
+        if (Sirets != null && position < _sirets.Length)
             return _sirets[position];
         else
             return null;
@@ -390,7 +390,7 @@ public class BRIDATOFacture : IACDFacture
     /// </summary>
     public BRIDATOPosition TVAIntracomm(int position)
     {
-        // Unlike Siren and Siret, this touches the property, so the cache is filled on the first
+        // Like Siren and Siret, this touches the property, so the cache is filled on the first
         // call.
         if (TVAIntracomms != null && position < _tvaIntracomms.Length)
             return _tvaIntracomms[position];
@@ -464,8 +464,8 @@ public class BRIDATOFacture : IACDFacture
     /// </summary>
     public BRIDATOPosition email(int position)
     {
-        // This returns null until emails or getNbEmails has filled the cache.
-        if (_postionEmails != null && position < _postionEmails.Length)
+        // Reading the property fills the cache on the first call.
+        if (emails != null && position < _postionEmails.Length)
             return _postionEmails[position];
         else
             return null;
@@ -500,8 +500,8 @@ public class BRIDATOFacture : IACDFacture
     /// </summary>
     public BRIDATOPosition telephone(int position)
     {
-        // This returns null until telephones or getNbTelephones has filled the cache.
-        if (_telephones != null && position < _telephones.Length)
+        // Reading the property fills the cache on the first call.
+        if (telephones != null && position < _telephones.Length)
             return _telephones[position];
         else
             return null;
@@ -624,9 +624,8 @@ public class BRIDATOFacture : IACDFacture
     }
     public BRIDATOArticle article(int position)
     {
-        // This reads only the cache, so it returns null until listArticles or getNbArticles has
-        // run once.
-        if (_ListeArticles != null && position <_ListeArticles.Count())
+        // Reading the property fills the cache on the first call.
+        if (listArticles != null && position <_ListeArticles.Count())
             return _ListeArticles[position];
         else
             return null;

@@ -285,7 +285,7 @@ namespace NordaVex.Mirf
         }
         /// <summary>
         /// Splits a multi-invoice PDF using its OCR XML. Returns the paths produced by the split.
-        /// Any exception gives an empty array, and the error fields are neither cleared nor set.
+        /// Any exception gives an empty array with the error fields set; they are not cleared.
         /// </summary>
         public string[] decouperDocument(string pathDocument, string pathOCRDocument, bool aggressif = true, bool tresAggressif = false)
         {
@@ -294,6 +294,8 @@ namespace NordaVex.Mirf
                 var docOCR = new OCR.ACDOCRDocument();
 
                 docOCR.loadFromXML(pathOCRDocument);
+                if (docOCR.errmsg != "")
+                    throw new IOException(docOCR.errmsgcomplet);
 
                 ACDMIRFUtil mirfUtil = new ACDMIRFUtil();
 
@@ -317,8 +319,10 @@ namespace NordaVex.Mirf
                 var decoupage = gestPdf.DecoupeMultiple(pathDocument, decoupePdf, "");
                 return decoupage;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _errmsgcomplet = ex.ToString();
+                _errmsg = "Erreur lors du découpage du document";
                 return new string[0];
             }
 

@@ -161,8 +161,8 @@ namespace NordaVex.Mirf
             // stays null.
             if (factureMirf.Telephones != null && factureMirf.Telephones.Count() > 0)
                 Telephone = factureMirf.Telephones[0].text;
-            // SIREN entries with null text are dropped. A null Sirens collection throws here.
-            Siren = factureMirf.Sirens.Where(x => x.text != null).Select(x => x.text).ToArray();
+            // SIREN entries with null text are dropped. A null Sirens collection leaves Siren null.
+            Siren = factureMirf.Sirens?.Where(x => x.text != null).Select(x => x.text).ToArray();
             // With no intra-community VAT entry, the value is an empty string, not null.
             TVAIntracommunautaire = factureMirf.TVAIntracomms?.FirstOrDefault()?.text ?? string.Empty;
             Piece = factureMirf.Piece?.text ?? string.Empty;
@@ -178,10 +178,10 @@ namespace NordaVex.Mirf
             // A missing HT list becomes empty, so all three arrays below are empty rather than
             // null.
             var montantsHT = factureMirf.Montant?.HT ?? Enumerable.Empty<MIRF.BRIDATOMirf.MontantHT>();
-            // The three arrays are filtered independently, so their indexes need not match. For
-            // example, two entries where one has no TVA give 2 HT, 1 TVA and 2 rates.
-            MontantHT = montantsHT.Where(ht => ht?.HT != null).Select(ht => ht.HT.value).ToArray();
-            TVA = montantsHT.Where(ht => ht?.TVA != null).Select(ht => ht.TVA.value).ToArray();
+            // The three arrays keep one entry per rate, so their indexes match. For example, two
+            // entries where one has no TVA give 2 HT, 2 TVA (one of them 0) and 2 rates.
+            MontantHT = montantsHT.Where(ht => ht != null).Select(ht => ht.HT?.value ?? 0).ToArray();
+            TVA = montantsHT.Where(ht => ht != null).Select(ht => ht.TVA?.value ?? 0).ToArray();
             Taux = montantsHT.Where(ht => ht != null).Select(ht => ht.taux).ToArray();
         }
     }

@@ -210,14 +210,15 @@ namespace NordaVex.Mirf
         }
 
         /// <summary>
-        /// Not guarded: if analysis or splitting fails they return null and decoupage.Length throws
-        /// instead of reporting through errmsg.
+        /// If analysis or splitting fails, returns -1 with that step's message in errmsg.
         /// </summary>
         public int nombreFactureDocument(BRIDATOMirf mirf, ACDOCRDocument ocrDocument, bool aggressif = true, bool tresAggressif = false)
         {
             var documentAnalyse = getDocumentAnalye(mirf, ocrDocument);
+            if (documentAnalyse == null)
+                return -1;
             var decoupage = DecoupeDocumentAnalyse(documentAnalyse, aggressif, tresAggressif);
-            return decoupage.Length;
+            return decoupage?.Length ?? -1;
         }
     }
 }

@@ -137,8 +137,15 @@ namespace NordaVex.OCR
             else
             {
                 // Replaces the whole wrapped document. Earlier pages, file name and modification
-                // flag are discarded.
-                doc = BRIDATO.Util.ACDOCR.OCRDocument.loadFromXML(fi);
+                // flag are discarded, unless the file is not an OCR document.
+                var lu = BRIDATO.Util.ACDOCR.OCRDocument.loadFromXML(fi);
+                if (lu == null)
+                {
+                    errmsg = "Le fichier n'est pas un document OCR.";
+                    errmsgcomplet = "Le fichier n'est pas un document OCR.";
+                    return;
+                }
+                doc = lu;
             }
         }
         /// <summary>

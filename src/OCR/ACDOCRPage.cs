@@ -139,9 +139,9 @@ namespace NordaVex.OCR
             }
         }
         /// <summary>
-        /// Générer le fichier MIR de la page, on indique le chemin complet du répertoire où il sera généré
+        /// Générer le fichier MIR de la page, on indique son chemin complet dans un répertoire existant
         /// </summary>
-        /// <param name="filePath">Chemin complet du répertoire où le fichier sera généré (.../DIVA_DIRECTORY/PROJ_00000/Remplace/MIRrempl/)</param>
+        /// <param name="filePath">Chemin complet du fichier à générer (.../DIVA_DIRECTORY/PROJ_00000/Remplace/MIRrempl/Facture-xxxx-x.mir)</param>
         public void writeMirFile(string filePath)
         {
             // Clears the previous error first, so errmsg only reflects this call.
@@ -149,7 +149,7 @@ namespace NordaVex.OCR
             FileInfo fi = new FileInfo(filePath);
             // Errors are reported through errmsg and errmsgcomplet, not thrown, so COM callers
             // must check them after the call.
-            if (!fi.Exists)
+            if (!fi.Directory.Exists || Directory.Exists(filePath))
             {
                 errmsg = "Le chemin est incorrect";
                 errmsgcomplet = "Le chemin est incorrect";
@@ -169,14 +169,14 @@ namespace NordaVex.OCR
             }
         }
         /// <summary>
-        /// Générer le fichier TXT de la page, on indique le chemin complet du répertoire où il sera généré
+        /// Générer le fichier TXT de la page, on indique son chemin complet dans un répertoire existant
         /// </summary>
-        /// <param name="filePath">Chemin complet du répertoire où le fichier sera généré (.../DIVA_DIRECTORY/PROJ_00000/Remplace/MIRrempl/) </param>
+        /// <param name="filePath">Chemin complet du fichier à générer (.../DIVA_DIRECTORY/PROJ_00000/Remplace/MIRrempl/Facture-xxxx-x.txt) </param>
         public void writeTextFile(string filePath)
         {
             razError();
             FileInfo fi = new FileInfo(filePath);
-            if (!fi.Exists)
+            if (!fi.Directory.Exists || Directory.Exists(filePath))
             {
                 errmsg = "Le chemin est incorrect";
                 errmsgcomplet = "Le chemin est incorrect";

@@ -42,14 +42,14 @@ namespace NordaVex.OCR
             BRIDATO.Util.ACDOCR.OCRDocument document = new BRIDATO.Util.ACDOCR.OCRDocument();
             try
             {
-                // A load failure is caught and recorded in errmsg. The method still goes on to
-                // build the result below from document.
+                // A load failure is caught and recorded in errmsg, and the method returns null.
                 document = BRIDATO.Util.ACDOCR.getDocument(fpdf, diXml);
             }
             catch (Exception ex)
             {
                 errmsg = "Impossible de charger le document.";
                 errmsgcomplet = "Impossible de charger le document, err : " + ex.Message;
+                return null;
             }
 
             // The result is a deep copy of the loaded pages and characters, with the file name and
@@ -68,6 +68,7 @@ namespace NordaVex.OCR
         /// </returns>
         public ACDOCRDocument ConcateneDocument(ACDOCRDocument doc1, ACDOCRDocument doc2)
         {
+            razError();
             // A null argument is treated as an empty document, so concatenating with null keeps
             // only the other document's pages.
             BRIDATO.Util.ACDOCR.OCRDocument p1 = doc1?.doc ?? new BRIDATO.Util.ACDOCR.OCRDocument();
@@ -100,6 +101,7 @@ namespace NordaVex.OCR
         /// </returns>
         public ACDOCRPage ChargePageFromMIR(string filePath)
         {
+            razError();
             // A missing file returns null with errmsg set.
             FileInfo fi = new FileInfo(filePath);
             if (!fi.Exists)

@@ -64,6 +64,8 @@ namespace NordaVex.Tests
 
             Assert.True(mirf.AnalyseMIR(mir), mirf.errmsgcomplet);
             BRIDATOFacture f = mirf.getInfoFacture();
+            // by position before any array or count is read
+            Assert.Equal(("732829320", "73282932000074", "contact@acme.fr", "0612345678", "Clavier"), (f.Siren(0).text, f.Siret(0).text, f.email(0).text, f.telephone(0).text, f.article(0).Nom));
 
             Assert.Equal("15/03/2024", f.Date.text);
             Assert.Equal("F2024-001", f.Piece.text);
@@ -101,6 +103,10 @@ namespace NordaVex.Tests
             Assert.Equal((new DateTime(2024, 3, 15), 12000.0, "401ACME"), (m.Date, m.MontantTTC, m.Tiers));
             Assert.Equal(new[] { 10000 }, m.MontantHT);
             Assert.Equal(new[] { 20 }, m.Taux);
+            // a second HT without VAT keeps the arrays in step; no SIREN list
+            m = mirf.AnalyserDocument(Xml("t", OcrDeTest.Page(1, "Total HT 100,00", "TVA 20,00", "Total HT 50,00")), 1);
+            Assert.Equal(new[] { 2000, 0 }, m.TVA);
+            Assert.Null(new BRIDATOMirfFacture(new MIRF.BRIDATOMirf.Facture { Sirens = null }).Siren);
         }
 
         [Fact]
@@ -368,6 +374,8 @@ namespace NordaVex.Tests
             Assert.Equal(2, util.nombreFactureDocument(mirf, ocr, false, false));
             Assert.Equal(3, util.nombreFactureDocument(mirf, ocr, false, true));
 
+            Assert.Equal(-1, util.nombreFactureDocument(mirf, new ACDOCRDocument(new[] { OcrDeTest.Page(1, "Total TTC 99999999999,00") }, "", false)));
+            Assert.StartsWith("Une erreur est survenue durant la récupération", util.errmsg);
             Assert.Null(util.DecoupeDocumentAnalyse(null));
             Assert.StartsWith("Une erreur est survenue durant le découpage", util.errmsg);
         }

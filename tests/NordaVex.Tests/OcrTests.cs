@@ -79,8 +79,8 @@ namespace NordaVex.Tests
             File.WriteAllText(Path.Combine(dossier, "scan.pdf"), "");
             Assert.Null(util.GetACDOCRDocument(Path.Combine(dossier, "scan.pdf"), Path.Combine(dossier, "absent")));
             Assert.Equal("Le répertoire est introuvable.", util.errmsg);
-            // no recognition file: an empty document and the error
-            Assert.Empty(util.GetACDOCRDocument(Path.Combine(dossier, "scan.pdf"), dossier).pages);
+            // no recognition file: null and the error
+            Assert.Null(util.GetACDOCRDocument(Path.Combine(dossier, "scan.pdf"), dossier));
             Assert.Equal("Impossible de charger le document.", util.errmsg);
 
             File.WriteAllText(Path.Combine(dossier, "faux.mir"), "pas un fichier MIR");
@@ -125,10 +125,14 @@ namespace NordaVex.Tests
             doc.loadFromXML(Path.Combine(dossier, "absent.xml"));
             Assert.Equal("Le fichier est introuvable.", doc.errmsg);
             Assert.Single(doc.pages);
+            File.WriteAllText(Path.Combine(dossier, "autre.xml"), "<a/>");
+            doc.loadFromXML(Path.Combine(dossier, "autre.xml"));
+            Assert.Equal("Le fichier n'est pas un document OCR.", doc.errmsg);
+            Assert.Single(doc.pages);
         }
 
         [Fact]
-        public void ACDOCRPage_ecrit_son_fichier_MIR_et_son_texte_dans_un_fichier_existant()
+        public void ACDOCRPage_ecrit_son_fichier_MIR_et_son_texte_dans_un_dossier_existant()
         {
             ACDOCRPage page = OcrDeTest.Page(1, "Total 12,00");
             string mir = OcrDeTest.Mir(Path.Combine(dossier, "p.mir"), page);
@@ -140,6 +144,10 @@ namespace NordaVex.Tests
             Assert.Equal(23 * 11, page.calculeTailleMemoirePage());
 
             page.writeMirFile(Path.Combine(dossier, "nouveau.mir"));
+            Assert.Equal("Total 12,00", new ACDOCRUtil().ChargePageFromMIR(Path.Combine(dossier, "nouveau.mir")).text);
+            page.writeTextFile(Path.Combine(dossier, "nouveau.txt"));
+            Assert.Equal("Total 12,00", File.ReadAllText(Path.Combine(dossier, "nouveau.txt")));
+            page.writeMirFile(Path.Combine(dossier, "absent", "p.mir"));
             Assert.Equal("Le chemin est incorrect", page.errmsg);
             page.writeTextFile(dossier);
             Assert.Equal("Le chemin est incorrect", page.errmsg);
