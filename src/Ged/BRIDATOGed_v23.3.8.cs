@@ -197,7 +197,7 @@ namespace NordaVex.Ged
 		public string CodeCollab
 		{
 			get { return daa.oDocument.oCollab.sCode; }
-			set { daa.oDocument.oCollab.sCode = value; }
+			set { daa.oDocument.oCollab = new BRIDATOEnrCollab { sCode = value }; }
 		}
 
 		public string DateCreation
@@ -209,7 +209,7 @@ namespace NordaVex.Ged
 		public string DaaId
 		{
 			get { return daa.idId.ToString(); }
-			set { daa.idId = (long)(int.Parse(value)); }
+			set { daa.idId = long.Parse(value); }
 		}
 
 		public bool online

@@ -626,9 +626,9 @@ namespace NordaVex.iDepot
         public string[] getIDInfoDocuments(BRIDATOFiltreDociDepot filtre)
         {
             _infosDocument = getInfoDocuments(filtre);
-            // Throws when getInfoDocuments returns null (not connected, no address, or error),
-            // since there is no null check.
-            return (from x in _infosDocument
+            // Empty when getInfoDocuments returns null (not connected, no address, or error); its
+            // errmsg stays set.
+            return (from x in _infosDocument ?? new BRIDATOInfoDociDepot[0]
                     select x.id).ToArray();
         }
 
@@ -748,6 +748,11 @@ namespace NordaVex.iDepot
                     infoDoc.StatutErreurPic = iDepotTabDoc[0].StatutErreurPic;
                     infoDoc.StatutErreurBridato = iDepotTabDoc[0].StatutErreurBridato;
                     infoDoc.DateMiseADispo = iDepotTabDoc[0].DateMiseADispo;
+                }
+                else
+                {
+                    errmsg = "Aucun document ne correspond à l'identifiant " + idPaniereDoc;
+                    return null;
                 }
                 return infoDoc;
             }

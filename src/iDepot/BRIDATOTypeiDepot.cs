@@ -14,9 +14,9 @@ namespace NordaVex.iDepot
         }
 
         /// <summary>
-        /// The setter parses with int.Parse, so non-numeric text throws FormatException.
+        /// The setter parses with long.Parse, so non-numeric text throws FormatException.
         /// </summary>
-        public string id { get => enr.idId.ToString(); set => enr.idId= int.Parse(value); }
+        public string id { get => enr.idId.ToString(); set => enr.idId= long.Parse(value); }
 
         public string Libelle => enr.sLibelle;
 

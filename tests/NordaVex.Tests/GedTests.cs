@@ -15,6 +15,7 @@ namespace NordaVex.Tests
         private readonly BRIDATOGed ged = new BRIDATOGed();
         private readonly string rep = Path.Combine(Path.GetTempPath(), "nvx_ged_" + Guid.NewGuid().ToString("N"));
         private readonly long adrId;
+        private readonly string depart = Directory.GetCurrentDirectory();
 
         public GedTests()
         {
@@ -30,6 +31,7 @@ namespace NordaVex.Tests
         {
             ged.Deconnect();
             db.Dispose();
+            Directory.SetCurrentDirectory(depart);
             Directory.Delete(rep, true);
         }
 
@@ -99,6 +101,7 @@ namespace NordaVex.Tests
             doc.Sujet = "Achat";
             doc.Chiffre = "12,50";
             doc.ExoCode = "2024";
+            doc.CodeCollab = BaseDeTest.Utilisateur.ToUpper();
             doc.ajouteCritere(" tva ", "20");
             doc.ajouteCritere("FOURNISSEUR", "ACME");
             Assert.True(doc.ajouteDateHeureCreation("150620241030"));
@@ -133,6 +136,7 @@ namespace NordaVex.Tests
         public void Un_fichier_absent_donne_0_et_rend_le_repertoire_courant()
         {
             Ouvrir();
+            Directory.SetCurrentDirectory(rep);
             string courant = Directory.GetCurrentDirectory();
             var doc = new BRIDATODocumentStockage { Fichier = Path.Combine(rep, "absent.pdf"), ArbogedId = "2" };
             Assert.Equal("0", ged.ajouteDocumentAuto(doc));

@@ -190,6 +190,7 @@ namespace NordaVex.Tests
             Assert.Equal(new[] { a }, depot.getInfoDocuments(new BRIDATOFiltreDociDepot { reserve = false, type = depot.getType("1") }).Select(i => long.Parse(i.id)));
             Assert.Equal(new[] { a, c }, depot.getIDInfoDocumentsAvecFamille(new[] { 1, 0 }, false, true).Select(long.Parse));
             Assert.Null(depot.getInfoDocuments(null));
+            Assert.Null(depot.getInfoDocument("999"));
 
             BRIDATOInfoDociDepot info = depot.getInfoDocument(c.ToString());
             Assert.Equal(3, info.StatutErreurBridato);
